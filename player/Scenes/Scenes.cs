@@ -1,0 +1,16 @@
+// One scene builder per build index: what the Unity scene of that index would hold, as the code reads it.
+using System;
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        Add(0, MenuScene.Build);
+    }
+
+    static void Add(int index, Action builder)
+    {
+        Engine.Scenes[index] = () => { builder(); Build.Fill(); };
+    }
+}
