@@ -1,0 +1,4 @@
+// Stand-in for the native ad units: no ad is shown.
+using UnityEngine;
+
+public class NativeAdds : MonoBehaviour { }
