@@ -2,6 +2,7 @@
 // placeholder objects Unity would hold in reference fields a builder leaves empty.
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -23,6 +24,26 @@ public static class Build
     public static T Add<T>(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true, string tag = null) where T : Component
     {
         return Obj(name, parent, x, y, active, tag).AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The asset packs as the menu leaves them for a shop scene started directly: the AssetBundleManager kept
+    /// across scenes (its Awake loads the vegetable pack) and shop pack `pack` (1 flower, 2 grain, 3 fruit),
+    /// from its downloaded file or, when it was never downloaded, from the web stand-in's copy.
+    /// </summary>
+    public static void Bundles(int pack)
+    {
+        AssetBundleManager manager = AssetBundleManager.bundleManagerInstance;
+        if (manager == null)
+        {
+            manager = Add<AssetBundleManager>("AssetBundleManager");
+            manager.bundle = new AssetBundle[4];
+        }
+        if (pack == 0 || manager.bundle[pack] != null) return;
+        string name = new[] { "", "FlowerShop", "GrainShop", "FruitShop" }[pack];
+        string downloaded = Path.Combine(Engine.PersistentDataPath, "Resources", "_" + name + ".unity3d");
+        manager.bundle[pack] = AssetBundle.LoadFromFile(File.Exists(downloaded) ? downloaded
+            : Path.Combine(Engine.WebRoot, "assets.farmgame.example/media/mobile-apps/farmfest/assetbundles/v1.3", name.ToLower() + ".unity3d"));
     }
 
     /// <summary>

@@ -292,9 +292,26 @@ public class ConnectDBTest2 : MonoBehaviour {
 		reader = null;
 	}
 
-
-
-
-
-
+	/// <summary>
+	/// Runs a query whose values are bound as parameters @p0, @p1, ... in order, on a command of
+	/// its own. A SELECT returns its reader, which the caller closes; other statements return null.
+	/// </summary>
+	public IDataReader executeWithValues(string query, params object[] values)
+	{
+		IDbCommand command = dbconn.CreateCommand();
+		command.CommandText = query;
+		for (int i = 0; i < values.Length; i++)
+		{
+			IDbDataParameter parameter = command.CreateParameter();
+			parameter.ParameterName = "@p" + i;
+			parameter.Value = values[i];
+			command.Parameters.Add(parameter);
+		}
+		if (query.TrimStart().StartsWith("SELECT"))
+		{
+			return command.ExecuteReader();
+		}
+		command.ExecuteNonQuery();
+		return null;
+	}
 }

@@ -103,7 +103,9 @@ public class UiGamaManager : MonoBehaviour
         setPlayShopSprite("FruitShop", fruitShopPlayButton);
         setPlayShopSprite("FlowerShop", flowerShopPlayButton);
         setPlayShopSprite("GrainShop", grainShopPlayButton);
-       
+        assaignCoinsAndGems();
+        enableWelcome();
+        checkReturnHome();
 
     }
 
