@@ -66,18 +66,25 @@ namespace UnityEngine
         }
 
         // ---- messages ----
+        static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+
         internal static object Call(object target, string method, object arg)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            string key = target.GetType().FullName + ":" + method;
+            if (!methods.TryGetValue(key, out MethodInfo[] found))
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name != method) continue;
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length > 1 || (ps.Length == 1 && arg == null && ps[0].ParameterType.IsValueType)) continue;
-                    try { return m.Invoke(target, ps.Length == 0 ? null : new[] { arg }); }
-                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-                }
+                var list = new List<MethodInfo>();
+                for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(m => m.Name == method && m.GetParameters().Length <= 1));
+                methods[key] = found = list.ToArray();
+            }
+            foreach (MethodInfo m in found)
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (ps.Length == 1 && arg == null && ps[0].ParameterType.IsValueType) continue;
+                try { return m.Invoke(target, ps.Length == 0 ? null : new[] { arg }); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
             }
             return null;
         }
