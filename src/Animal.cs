@@ -127,14 +127,13 @@ public class Animal : MonoBehaviour
 
     /// <summary>
     /// Food only counts when it matches the animal's tag; feeding a cow with hen food hides the
-    /// popup and sets status 1 but leaves the animal empty.
+    /// popup but leaves the animal empty.
     /// </summary>
     public void feedAnimal(string id)
     {
         if (isEmpty) // check if the animal is already feeded
         {
             hideFeedingPopUp();
-            animalStatus = 1;
 
             switch (id)
             {
@@ -190,6 +189,7 @@ public class Animal : MonoBehaviour
     /// </summary>
     public void CalculateTime()
     {
+        animalStatus = 1;
         date = System.DateTime.Now;
         targetPrepareDate = date.AddSeconds(timeTocompletePrepare);
         tsp = targetPrepareDate - System.DateTime.Now;
