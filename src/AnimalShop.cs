@@ -31,6 +31,7 @@ public class AnimalShop : MonoBehaviour
     public bool[] noOfCustomerFree;
     public float[] seatPositions;               // x of each seat
     public Vector2[] createPositions;           // [0] left entrance, [1] right entrance
+    int waitingCustomers;                       // seats taken for customers about to come
 
     void Awake()
     {
@@ -62,12 +63,12 @@ public class AnimalShop : MonoBehaviour
     /// </summary>
     public void enableWaitCustomer()
     {
-        for (int i = 0; i < noOfSeatsFree.Length && levelCustomers > 0; i++)
+        for (int i = 0; i < noOfSeatsFree.Length && levelCustomers > waitingCustomers; i++)
         {
             if (!noOfSeatsFree[i] && !gmmngr.isGameOver && gameObject.activeInHierarchy)
             {
                 noOfSeatsFree[i] = true;
-                levelCustomers--;
+                waitingCustomers++;
                 StartCoroutine(createCustomer(i));
             }
         }
@@ -80,14 +81,15 @@ public class AnimalShop : MonoBehaviour
         {
             yield return null;
         }
+        waitingCustomers--;
         int id = System.Array.IndexOf(noOfCustomerFree, false);
         if (gmmngr.isGameOver || id < 0 || curCustomers >= db.customerPatienceTime.Count)
         {
             noOfSeatsFree[seat] = false;
-            levelCustomers++;
             yield break;
         }
         noOfCustomerFree[id] = true;
+        levelCustomers--;
         AnimalCustomerController customer = customers[id].GetComponent<AnimalCustomerController>();
         int count = db.customerNoOfProducts[curCustomers];
         customer.customerPatienceTime = db.customerPatienceTime[curCustomers];

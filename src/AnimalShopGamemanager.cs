@@ -671,7 +671,8 @@ public class AnimalShopGamemanager : MonoBehaviour
     public void chekctUpdateItem()
     {
         // updateNames and updateState are treated as parallel lists, so the same index in each
-        // refers to the same item.
+        // refers to the same item. All three are filled afresh on each call.
+        updateNames.Clear(); updateState.Clear(); readytoUpdateItems.Clear();
         db.fetchShopUpdateDetails();
         if (updateNames.Count == 0)
         {
@@ -689,8 +690,7 @@ public class AnimalShopGamemanager : MonoBehaviour
 			if (ary[0]	    <= totalCoins && ary[1] <= totalGems) 
 			{
 				print ("1");
-				// The index of each affordable item is added. The list is never cleared here, so
-				// entries from earlier calls stay in it.
+				// The index of each affordable item is added.
 				readytoUpdateItems.Add (i);
 
 			} 
