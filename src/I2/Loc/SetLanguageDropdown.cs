@@ -36,6 +36,7 @@ namespace I2.Loc
             }
             
             LocalizationManager.CurrentLanguage = dropdown.options[index].text;
+            Localization.instance.applyAlanguage(dropdown.options[index].text);
         }
     }
 }
