@@ -50,9 +50,9 @@ public class AnimalUiDatabase : MonoBehaviour {
     }
 
     public void updateCurrentPlayingLevel(int lvl) {
-        // The WHERE clause matches the cached curreneLevel, which is not updated here, so a second
-        // call without re-fetching matches the old value.
+        // The WHERE clause matches the cached curreneLevel, which follows each update.
         db.updateFieldstoDatabse("'CurrentTable'", new string[] { "CurrentLevel=" + lvl }, "CurrentLevel=" + curreneLevel);
+        curreneLevel = lvl;
     }
 
     //shop update details

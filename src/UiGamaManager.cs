@@ -213,7 +213,7 @@ public class UiGamaManager : MonoBehaviour
     public void loadGame(int index)
     {
 
-        StartCoroutine(loadGameScene(2));
+        StartCoroutine(loadGameScene(index));
     }
 
     /// <summary>
