@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public class UISoundController : MonoBehaviour {
 
+    // The menu's background music starts with the menu.
+    void Start () {
+        GameSoundController.instance.playBGM();
+    }
+
     public void playLoadingSound() {
         GameSoundController.instance.playLoadingSound();
     }
