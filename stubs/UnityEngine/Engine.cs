@@ -32,6 +32,8 @@ namespace UnityEngine
         public static bool Offline;
         /// <summary>A folder holding one folder per web host name: requests to that host read files from it.</summary>
         public static string WebRoot;
+        /// <summary>The speed of the connection to those hosts (0: no limit).</summary>
+        public static int WebBytesPerSecond;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
         public static int FrameMilliseconds = 20;
@@ -278,7 +280,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear(); kept.Clear(); coroutines.Clear(); toDestroy.Clear(); timers.Clear();
-            Time.timeScale = 1; QuitRequested = false; Offline = false;
+            Time.timeScale = 1; QuitRequested = false; Offline = false; WebBytesPerSecond = 0;
             PlayerPrefs.Reload();
             AudioListener.pause = false;
             SceneManagement.SceneManager.activeIndex = -1;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityWebRequest, DownloadHandlerBuffer and WWW: file:// and the APK's jar:file://
 // are read directly; http(s) goes to the folder Engine.WebRoot holds for the host (a query string is
-// ignored), else through HttpClient. Offline, a request fails as Unity's does when no host resolves.
+// ignored; Engine.WebBytesPerSecond, when set, paces it), else through HttpClient. Offline, a request fails as Unity's does when no host resolves.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -48,19 +48,22 @@ namespace UnityEngine.Networking
             internal byte[] bytes;
             readonly Task task;
 
+            bool handed;
+
             internal Fetch(string url)
             {
-                if (Engine.Offline) { error = "Cannot resolve destination host"; task = Task.CompletedTask; return; }
-                task = Task.Run(() => Read(url));
+                if (Engine.Offline) { error = "Cannot resolve destination host"; task = Task.CompletedTask; }
+                else task = Task.Run(() => Read(url));
+                // A coroutine that yields Send() waits on the operation alone.
+                task.ContinueWith(t => { operation.progress = 1f; operation.isDone = true; });
             }
 
             internal bool Done(UnityWebRequest owner)
             {
                 if (!task.IsCompleted) return false;
-                if (!operation.isDone)
+                if (!handed)
                 {
-                    operation.isDone = true;
-                    operation.progress = 1f;
+                    handed = true;
                     if (owner != null && owner.downloadHandler != null) owner.downloadHandler.data = bytes;
                 }
                 return true;
@@ -73,14 +76,18 @@ namespace UnityEngine.Networking
                     string file = LocalFile(url);
                     if (file == null) { bytes = new HttpClient().GetByteArrayAsync(url).Result; progress = 1f; return; }
                     if (!File.Exists(file)) { error = "HTTP/1.1 404 Not Found"; return; }
+                    // Engine.WebBytesPerSecond paces what a web host serves, as a real connection would.
+                    int rate = url.Contains("file://") ? 0 : Engine.WebBytesPerSecond;
+                    int chunk = rate > 0 ? Math.Max(1, rate / 50) : 4096;
                     using (FileStream stream = File.OpenRead(file))
                     {
                         var buffer = new byte[stream.Length];
                         int read = 0;
                         while (read < buffer.Length && !cancelled)
                         {
-                            read += stream.Read(buffer, read, Math.Min(4096, buffer.Length - read));
+                            read += stream.Read(buffer, read, Math.Min(chunk, buffer.Length - read));
                             progress = (float)read / buffer.Length;
+                            if (rate > 0) System.Threading.Thread.Sleep(20);
                         }
                         if (cancelled) { error = "Request aborted"; return; }
                         bytes = buffer;
