@@ -11,6 +11,73 @@ public class DownloadTests
     const string Promo = "promo-host.example/games/android/crosspromotion/iconpromotion/";
 
     static string Icons(Session s) { return Path.Combine(s.Data, "iconspromo"); }
+    static string Pack { get { return Path.Combine(Engine.WebRoot, "assets.farmgame.example/media/mobile-apps/farmfest/assetbundles/v1.3/grainshop.unity3d"); } }
+    static string Cached(Session s) { return Path.Combine(s.Data, "Resources", "_GrainShop.unity3d"); }
+    /// <summary>A connection slow enough that the pack takes half a second.</summary>
+    static void Slow() { Engine.WebBytesPerSecond = (int)new FileInfo(Pack).Length * 2; }
+
+    [Fact]
+    public void UnlockedShopDownloadsItsPackWithProgressAndOpensOnTheNextTap()
+    {
+        var s = new Session(0, prepare: s => { PlayerPrefs.SetInt("TotalCoins", 15000); PlayerPrefs.SetInt("TotalGems", 40); Slow(); });
+        s.Do("tap Map/GrainShop");
+        s.Do("tap Canvas/GrainShopUnlockPanel/Unlock");
+        GameObject panel = s.Find("Canvas/DownloadPanel");
+        Text percent = s.Find("Canvas/DownloadPanel/Percent").GetComponent<Text>();
+        Image filler = s.Find("Canvas/DownloadPanel/Filler").GetComponent<Image>();
+        Assert.True(panel.activeSelf);
+        Assert.True(s.RunUntil(() => filler.fillAmount > 0.2f && filler.fillAmount < 0.8f, 5));
+        Assert.Equal(filler.fillAmount * 100, int.Parse(percent.text.TrimEnd('%')), 10f);
+        Assert.True(s.RunUntil(() => PlayerPrefs.GetInt("GrainShopAssets") == 1, 5));
+        Assert.Equal(1, PlayerPrefs.GetInt("GrainShopV1.0"));
+        Assert.Equal(File.ReadAllBytes(Pack), File.ReadAllBytes(Cached(s)));
+        Assert.False(panel.activeSelf);
+        Assert.Equal("0%", percent.text);
+
+        AssetBundle[] bundles = AssetBundleManager.bundleManagerInstance.bundle;
+        Assert.Null(bundles[2]);
+        s.Do("tap Map/GrainShop");
+        Assert.NotNull(bundles[2].LoadAsset<Sprite>(File.ReadAllLines(Pack)[0].Split(' ')[0]));
+        Assert.True(s.Find("Canvas/LevelPanel").activeSelf);
+    }
+
+    [Fact]
+    public void PackIsNotWrittenOfflineOrWhenStoppedAndAStaleOneIsFetchedAgain()
+    {
+        foreach (bool atStart in new[] { true, false })
+        {
+            var offline = new Session(0, prepare: s => { PlayerPrefs.SetInt("GrainShop", 1); Slow(); }, offline: atStart);
+            offline.Do("tap Map/GrainShop");
+            if (!atStart) Engine.Offline = true;
+            Assert.True(offline.RunUntil(() => offline.Find("Canvas/NetworkErrorPopUp").activeSelf, 1));
+            Assert.False(offline.Find("Canvas/DownloadPanel").activeSelf);
+            offline.Do("wait 0.6");
+            Assert.False(File.Exists(Cached(offline)));
+            Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
+        }
+
+        var stopped = new Session(0, prepare: s => { PlayerPrefs.SetInt("GrainShop", 1); Slow(); });
+        stopped.Do("tap Map/GrainShop");
+        stopped.Do("tap Canvas/DownloadPanel/Cancel");
+        Assert.False(stopped.Find("Canvas/DownloadPanel").activeSelf);
+        stopped.Do("wait 0.6");
+        Assert.False(File.Exists(Cached(stopped)));
+        Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
+
+        // A pack cached before the version key existed is removed at start and downloaded again.
+        var stale = new Session(0, prepare: s =>
+        {
+            PlayerPrefs.SetInt("GrainShop", 1);
+            PlayerPrefs.SetInt("GrainShopAssets", 1);
+            Directory.CreateDirectory(Path.GetDirectoryName(Cached(s)));
+            File.WriteAllText(Cached(s), "old");
+        });
+        Assert.False(File.Exists(Cached(stale)));
+        Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
+        stale.Do("tap Map/GrainShop");
+        Assert.True(stale.RunUntil(() => PlayerPrefs.GetInt("GrainShopAssets") == 1, 5));
+        Assert.Equal(File.ReadAllBytes(Pack), File.ReadAllBytes(Cached(stale)));
+    }
 
     [Fact]
     public void PromoIconShowsAnUninstalledGameAndOpensItsStorePage()
