@@ -27,6 +27,7 @@ static class Program
         }
         Game.Setup(data, web, offline);
         Engine.LoadScene(scene);
+        Engine.Frame();
         Console.WriteLine("scene " + scene + " loaded; type help for the commands");
 
         var lines = new BlockingCollection<string>();

@@ -6,10 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-<<<<<<< HEAD
 using B = Build;
-=======
->>>>>>> dl
 
 public static class MenuScene
 {
@@ -72,7 +69,6 @@ public static class MenuScene
         CharacterAnimation farmer = B.Add<CharacterAnimation>("Farmer", map, -400, -200);
         farmer.targetPosition = new Vector3(-250, -200, 0);
 
-<<<<<<< HEAD
         GameObject[] shops = new GameObject[6];
         GameObject[] plays = new GameObject[6];
         string[] shopNames = { "", "VegShop", "AnimalShop", "FruitShop", "FlowerShop", "GrainShop" };
@@ -152,6 +148,15 @@ public static class MenuScene
         ui.downloadFiller = B.Add<Image>("Filler", ui.downloadPanel);
         ui.downloadFiller.fillAmount = 0;
         Btn("Cancel", ui.downloadPanel, ui.stopDownload);
+
+        // The cross-promotion icon (shown once its game and icon are fetched) and the interstitial ad.
+        IconPromoAd promo = B.Add<IconPromoAd>("IconPromo", null, 420, 260);
+        promo.JSONTRUE = B.Obj("JSONTRUE", promo.gameObject, 0, 0, false);
+        promo.ICON = B.Add<Image>("ICON", promo.JSONTRUE);
+        promo.ICONPromoButton = promo.ICON.gameObject.AddComponent<Button>();
+        promo.ICONPromoButton.onClick.AddListener(promo.OpenGame);
+        promo.ICONPromoText = B.Add<Text>("ICONPromoText", promo.JSONTRUE, 0, -60);
+        B.Add<GameAdds>("GameAdds");
     }
 
     static GameObject Panel(string name, GameObject parent) { return B.Obj(name, parent, 0, 0, false); }
@@ -180,15 +185,5 @@ public static class MenuScene
         if (onClick != null) button.onClick.AddListener(() => onClick());
         button.onClick.AddListener(() => GameSoundController.instance.buttonClick());
         return button.gameObject;
-=======
-        // The cross-promotion icon (shown once its game and icon are fetched) and the interstitial ad.
-        IconPromoAd promo = global::Build.Add<IconPromoAd>("IconPromo", null, 420, 260);
-        promo.JSONTRUE = global::Build.Obj("JSONTRUE", promo.gameObject, 0, 0, false);
-        promo.ICON = global::Build.Add<Image>("ICON", promo.JSONTRUE);
-        promo.ICONPromoButton = promo.ICON.gameObject.AddComponent<Button>();
-        promo.ICONPromoButton.onClick.AddListener(promo.OpenGame);
-        promo.ICONPromoText = global::Build.Add<Text>("ICONPromoText", promo.JSONTRUE, 0, -60);
-        global::Build.Add<GameAdds>("GameAdds");
->>>>>>> dl
     }
 }
