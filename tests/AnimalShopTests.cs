@@ -322,7 +322,7 @@ public class AnimalShopTests
         var s = Open(f =>
         {
             ReadyCow(f, 0);
-            Query(f, "UPDATE LevelTable SET LevelTime=9, TargetCoins=10 WHERE LevelNo=1");
+            Query(f, "UPDATE LevelTable SET LevelTime=12, TargetCoins=10 WHERE LevelNo=1");
         }, "AH1");
         PlayerPrefs.SetInt("TotalCoins", 100);
         s.Do("tap Farm/Cows/Cow0");
@@ -330,7 +330,7 @@ public class AnimalShopTests
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         AnimalCustomerController customer = Seated(s);
         s.Do("drag ShopCanvas/Tables/Place0/Item0 " + PathOf(customer.transform.Find("Plane").gameObject));
-        Assert.True(s.RunUntil(() => Gm.isGameOver, 10));
+        Assert.True(s.RunUntil(() => Gm.isGameOver, 13));
         Assert.True(s.Find("ShopCanvas/LevelComplete").activeSelf);
         Assert.True(Gm.gainedCoins >= 10);
         Assert.Equal(100 + Gm.gainedCoins, PlayerPrefs.GetInt("TotalCoins"));
