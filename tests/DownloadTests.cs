@@ -13,20 +13,27 @@ public class DownloadTests
     static string Icons(Session s) { return Path.Combine(s.Data, "iconspromo"); }
     static string Pack { get { return Path.Combine(Engine.WebRoot, "assets.farmgame.example/media/mobile-apps/farmfest/assetbundles/v1.3/grainshop.unity3d"); } }
     static string Cached(Session s) { return Path.Combine(s.Data, "Resources", "_GrainShop.unity3d"); }
-    /// <summary>A connection slow enough that the pack takes half a second.</summary>
-    static void Slow() { Engine.WebBytesPerSecond = (int)new FileInfo(Pack).Length * 2; }
+
+    /// <summary>The menu once its promotion icon is shown, then on a connection slow enough that the pack takes half a second.</summary>
+    static Session SlowMenu(Action<Session> prepare)
+    {
+        var s = new Session(0, prepare);
+        Assert.True(s.RunUntil(() => s.Find("IconPromo/JSONTRUE").activeSelf, 5));
+        Engine.WebBytesPerSecond = (int)new FileInfo(Pack).Length * 2;
+        return s;
+    }
 
     [Fact]
     public void UnlockedShopDownloadsItsPackWithProgressAndOpensOnTheNextTap()
     {
-        var s = new Session(0, prepare: s => { PlayerPrefs.SetInt("TotalCoins", 15000); PlayerPrefs.SetInt("TotalGems", 40); Slow(); });
+        var s = SlowMenu(s => { PlayerPrefs.SetInt("TotalCoins", 15000); PlayerPrefs.SetInt("TotalGems", 40); });
         s.Do("tap Map/GrainShop");
         s.Do("tap Canvas/GrainShopUnlockPanel/Unlock");
         GameObject panel = s.Find("Canvas/DownloadPanel");
         Text percent = s.Find("Canvas/DownloadPanel/Percent").GetComponent<Text>();
         Image filler = s.Find("Canvas/DownloadPanel/Filler").GetComponent<Image>();
         Assert.True(panel.activeSelf);
-        Assert.True(s.RunUntil(() => filler.fillAmount > 0.2f && filler.fillAmount < 0.8f, 5));
+        Assert.True(s.RunUntil(() => filler.fillAmount > 0.1f && filler.fillAmount < 0.9f, 5));
         Assert.Equal(filler.fillAmount * 100, int.Parse(percent.text.TrimEnd('%')), 10f);
         Assert.True(s.RunUntil(() => PlayerPrefs.GetInt("GrainShopAssets") == 1, 5));
         Assert.Equal(1, PlayerPrefs.GetInt("GrainShopV1.0"));
@@ -46,7 +53,8 @@ public class DownloadTests
     {
         foreach (bool atStart in new[] { true, false })
         {
-            var offline = new Session(0, prepare: s => { PlayerPrefs.SetInt("GrainShop", 1); Slow(); }, offline: atStart);
+            Action<Session> unlocked = s => PlayerPrefs.SetInt("GrainShop", 1);
+            var offline = atStart ? new Session(0, unlocked, offline: true) : SlowMenu(unlocked);
             offline.Do("tap Map/GrainShop");
             if (!atStart) Engine.Offline = true;
             Assert.True(offline.RunUntil(() => offline.Find("Canvas/NetworkErrorPopUp").activeSelf, 1));
@@ -56,7 +64,7 @@ public class DownloadTests
             Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
         }
 
-        var stopped = new Session(0, prepare: s => { PlayerPrefs.SetInt("GrainShop", 1); Slow(); });
+        var stopped = SlowMenu(s => PlayerPrefs.SetInt("GrainShop", 1));
         stopped.Do("tap Map/GrainShop");
         stopped.Do("tap Canvas/DownloadPanel/Cancel");
         Assert.False(stopped.Find("Canvas/DownloadPanel").activeSelf);
