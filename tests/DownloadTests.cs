@@ -13,8 +13,8 @@ public class DownloadTests
     static string Icons(Session s) { return Path.Combine(s.Data, "iconspromo"); }
     static string Pack { get { return Path.Combine(Engine.WebRoot, "assets.farmgame.example/media/mobile-apps/farmfest/assetbundles/v1.3/grainshop.unity3d"); } }
     static string Cached(Session s) { return Path.Combine(s.Data, "Resources", "_GrainShop.unity3d"); }
-    /// <summary>A connection slow enough that the pack takes half a second.</summary>
-    static void Slow() { Engine.WebBytesPerSecond = (int)new FileInfo(Pack).Length * 2; }
+    /// <summary>A connection slow enough that the pack takes a second.</summary>
+    static void Slow() { Engine.WebBytesPerSecond = (int)new FileInfo(Pack).Length; }
 
     [Fact]
     public void UnlockedShopDownloadsItsPackWithProgressAndOpensOnTheNextTap()
@@ -51,7 +51,7 @@ public class DownloadTests
             if (!atStart) Engine.Offline = true;
             Assert.True(offline.RunUntil(() => offline.Find("Canvas/NetworkErrorPopUp").activeSelf, 1));
             Assert.False(offline.Find("Canvas/DownloadPanel").activeSelf);
-            offline.Do("wait 0.6");
+            offline.Do("wait 1.2");
             Assert.False(File.Exists(Cached(offline)));
             Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
         }
@@ -60,7 +60,7 @@ public class DownloadTests
         stopped.Do("tap Map/GrainShop");
         stopped.Do("tap Canvas/DownloadPanel/Cancel");
         Assert.False(stopped.Find("Canvas/DownloadPanel").activeSelf);
-        stopped.Do("wait 0.6");
+        stopped.Do("wait 1.2");
         Assert.False(File.Exists(Cached(stopped)));
         Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
 
