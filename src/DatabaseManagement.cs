@@ -320,7 +320,7 @@ public class DatabaseManagement : MonoBehaviour {
 
 	//buy process
 	public void buyCoins(int no_Of_Coins) {
-		totalCoins += no_Of_Coins;
+		totalCoins = PlayerPrefs.GetInt ("TotalCoins") + no_Of_Coins;
 		// The coin total is kept in both PlayerPrefs and MainTable, and both are written on every
 		// purchase.
 		PlayerPrefs.SetInt ("TotalCoins", totalCoins);
@@ -330,7 +330,7 @@ public class DatabaseManagement : MonoBehaviour {
 		FarmGameUI.instance.displayTotaCoinsAndGems ();
 	}
 	public void buyGems(int no_Of_Gems) {
-		totalGems += no_Of_Gems;
+		totalGems = PlayerPrefs.GetInt ("TotalGems") + no_Of_Gems;
 		PlayerPrefs.SetInt ("TotalGems", totalGems);
 		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Gems=" + totalGems });
 		Gamemanager.instance.assaignCoinsAndGems ();
@@ -353,6 +353,7 @@ public class DatabaseManagement : MonoBehaviour {
 		int s = PlayerPrefs.GetInt ("TotalGems");
 		s -= no_Of_Gems;
 		PlayerPrefs.SetInt ("TotalGems", s);
+		totalGems = s;
 		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Gems=" + s });
 		Gamemanager.instance.assaignCoinsAndGems ();
 		FarmGameUI.instance.displayTotaCoinsAndGems ();

@@ -70,6 +70,8 @@ public class FarmingLand : MonoBehaviour {
         if(unlockId == 1)
         {
             unlockLand();
+            // unlockLand shows the empty plot, so a restored crop's stage is shown again.
+            UpdateSeeds(fieldState - 1);
         }
     }
 
@@ -341,19 +343,19 @@ public class FarmingLand : MonoBehaviour {
 
     /// <summary>
     /// Harvest. The plot is reset only if collectCrop accepts the crop. If it does not, the plot
-    /// shows the empty sprite but keeps its crop and stays ripe.
+    /// keeps its crop and stays ripe.
     /// </summary>
     public void cuttingTheCrop()
     {
         if (isPrepared)
         {
-            gameObject.GetComponent<SpriteRenderer>().sprite = SeedManager.instance.emptyLand;
             UnlockTable.instance.showEnterShopHelp();
             hideSickelPopUp();
            GameSoundController.instance.playFarmSound(gameObject, 2);
             bool temp = ProductPlacing.instance.collectCrop(fieldHolding, 2);
             if (temp)
             {
+                gameObject.GetComponent<SpriteRenderer>().sprite = SeedManager.instance.emptyLand;
                 UnlockTable.instance.disabelFarmIcon(1, "Collecting Tomatos Help");
                 UnlockTable.instance.enableFarmHelpIcon(1, Gamemanager.instance.jumpToShopButton.transform.localPosition, 0, 120, 0, "Tap here to Return shop", "Return Shop");
                 // Must run before fieldHolding is cleared, because the animation is chosen from

@@ -246,7 +246,7 @@ public class Gamemanager : MonoBehaviour {
 		}
 	}
 	public int updateCoins(){
-		int totalCoins=db.totalCoins;
+		int totalCoins=PlayerPrefs.GetInt("TotalCoins");
 		totalCoins+=gainedCoins;
 		// The new total is written to both PlayerPrefs and the database, so both stores agree.
 		PlayerPrefs.SetInt("TotalCoins",totalCoins);
