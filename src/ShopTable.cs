@@ -50,8 +50,8 @@ public class ShopTable : MonoBehaviour {
 		Gamemanager gm = Gamemanager.instance;
 		while (!gm.isGameOver) {
 			if (!gm.isGamePaused) {
-				// The level's last second offers 30 more seconds.
-				if ((gm.levelEndDate - DateTime.Now).TotalSeconds <= 1) {
+				// The level's last second offers 30 more seconds while the target is not reached.
+				if ((gm.levelEndDate - DateTime.Now).TotalSeconds <= 1 && gm.gainedCoins < db.levelTarget) {
 					gm.check30SecNeed ();
 				} else if (levelCustomers > 0 && Time.time >= nextCustomerTime) {
 					int seat = returnFreeIndex (noOfSeatsFree);

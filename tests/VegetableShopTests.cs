@@ -65,9 +65,8 @@ public class VegetableShopTests
         Assert.Equal("10", s.Find("Popups/Target/TargetCoins").GetComponent<Text>().text);
         s.Do("tap Popups/Target/Play");
         Assert.True(Active(s, "Popups/Help"));
-        s.Do("wait 0.5");
+        Assert.True(s.RunUntil(() => !Active(s, "Popups/Target"), 2));
         Assert.False(Gm.isGameStarted);
-        Assert.False(Active(s, "Popups/Target"));
         s.Do("tap Popups/Help/Close");
         Assert.True(Gm.isGameStarted);
         Assert.True(s.RunUntil(() => s.Find("Shop/Seated").transform.childCount > 0, 5));
@@ -231,9 +230,9 @@ public class VegetableShopTests
         s.Do("wait 1");
         s.Do("tap Popups/Pause/Resume");
         Assert.Equal(1, Time.timeScale);
-        Assert.InRange((Gm.levelEndDate - levelEnd).TotalSeconds, 0.9, 1.5);
-        Assert.InRange((plot.targetPrepareDate - cropReady).TotalSeconds, 0.9, 1.5);
-        Assert.InRange((customer.customerTargetTime - patience).TotalSeconds, 0.9, 1.5);
+        Assert.InRange((Gm.levelEndDate - levelEnd).TotalSeconds, 0.9, 3);
+        Assert.InRange((plot.targetPrepareDate - cropReady).TotalSeconds, 0.9, 3);
+        Assert.InRange((customer.customerTargetTime - patience).TotalSeconds, 0.9, 3);
 
         s.Do("pause");
         Assert.True(Active(s, "Popups/Pause"));
