@@ -23,6 +23,11 @@ public class CoinsCollect : MonoBehaviour {
 			ShopTable.instance.noOfSeatsFree [seatId] = false;
 			ShopTable.instance.activeCoins.Remove (gameObject);
 			break;
+		case 2:
+			AnimalShopGamemanager.instance.updateScore (coinsPrice);
+			AnimalShop.instance.noOfSeatsFree [seatId] = false;
+			AnimalShop.instance.activeCoins.Remove (gameObject);
+			break;
 		}
 		GameSoundController.instance.playCoinsCollectSound (GetComponent<AudioSource> ());
 		Destroy (gameObject);
