@@ -18,6 +18,11 @@ public class CoinsCollect : MonoBehaviour {
 		}
 		isCollected = true;
 		switch (sceneIndex) {
+		case 1:
+			Gamemanager.instance.updateScore (coinsPrice);
+			ShopTable.instance.noOfSeatsFree [seatId] = false;
+			ShopTable.instance.activeCoins.Remove (gameObject);
+			break;
 		case 2:
 			AnimalShopGamemanager.instance.updateScore (coinsPrice);
 			AnimalShop.instance.noOfSeatsFree [seatId] = false;
