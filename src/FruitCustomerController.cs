@@ -10,7 +10,7 @@ using System.Linq;
 /// Moves a customer to a seat, runs the patience timer and face frames, takes products and pays
 /// coins on leaving.
 /// </summary>
-public class FruitCustomerController : MonoBehaviour
+public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPointerExitHandler
 {
     public FruitShop fruitShop;
     public FruitShopGameManager gmmngr;
@@ -411,6 +411,18 @@ public class FruitCustomerController : MonoBehaviour
         {
             checkOrder(eventData.pointerDrag.gameObject);
         }
+    }
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        if (eventData.dragging)
+        {
+            checkGlow(eventData.pointerDrag.gameObject);
+        }
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        makeDim();
     }
 	
 	#endregion "D R A G  A N D  D R O P"

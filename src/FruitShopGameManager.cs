@@ -154,9 +154,9 @@ public class FruitShopGameManager : MonoBehaviour
 				if(levelTimeSpan.TotalSeconds <= 0)
 				{
 
-                    // beforeGameOverSteps sets isGameOver, which ends this loop, so the timeout
-                    // path runs only once per level.
-                    beforeGameOverSteps();
+                    // check30SecNeed ends the level (beforeGameOverSteps sets isGameOver, which
+                    // ends this loop) or pauses it while the 30-second offer is open.
+                    check30SecNeed();
 				}
 			}
 			yield return null;
@@ -785,7 +785,7 @@ public class FruitShopGameManager : MonoBehaviour
                 break;
 
                 case "BqGrills":
-                informationTitleText.text = "BBQ Stick Place";
+                informationTitleText.text = "BBQ Grills";
                 newUpdateImage.sprite = AssetBundleManager.bundleManagerInstance.bundle[3].LoadAsset<Sprite>("GrillUpdate"+state);
                 break;
 
@@ -892,7 +892,7 @@ public class FruitShopGameManager : MonoBehaviour
 				state =  db.getCurrentStatusOfItem("ShopUpdate","State","Name",currentButtonID);
 				state++;
 				db.setUpdateStatusOfItem("ShopUpdate","State","Name",currentButtonID,state);
-				db.setUpdateStatusOfAnimal("Trees","Unlock","TreeName","Grape","Id",1,1);
+				db.setUpdateStatusOfAnimal("Trees","Unlock","TreeName","Grape","Id",returnPlantId("Grape"),1);
                 break;
 
                 case "BqSticks":
@@ -935,7 +935,7 @@ public class FruitShopGameManager : MonoBehaviour
 				state =  db.getCurrentStatusOfItem("ShopUpdate","State","Name",currentButtonID);
 				state++;
 				db.setUpdateStatusOfItem("ShopUpdate","State","Name",currentButtonID,state);
-				db.setUpdateStatusOfAnimal("Trees","Unlock","TreeName","Berrys","Id",1,1);
+				db.setUpdateStatusOfAnimal("Trees","Unlock","TreeName","Berrys","Id",returnPlantId("Berrys"),1);
                 break;
 
                 case "WaterBottle":

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The level's target popup, shown when the fruit shop opens; its Play button starts the level.
+/// </summary>
+public class FruitTargetPopUp : MonoBehaviour
+{
+    public Text levelText;
+    public Text targetText;
+
+    public void setTargetDisplay(int level, int targetCoins)
+    {
+        levelText.text = "Level " + level;
+        targetText.text = targetCoins.ToString();
+    }
+}
