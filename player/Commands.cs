@@ -82,6 +82,7 @@ scene                    the active build index and its top-level objects";
         Input.Release();
         target.SendMessage("OnMouseUp");
         target.SendMessage("OnMouseUpAsButton");
+        EventSystem.Execute<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData(EventSystem.current) { position = target.transform.position }));
         Engine.Frame();
         return "tapped " + target.name;
     }

@@ -7,6 +7,7 @@ public static class Scenes
     public static void Register()
     {
         Add(0, MenuScene.Build);
+        Add(3, FruitScene.Build);
     }
 
     static void Add(int index, Action builder)
