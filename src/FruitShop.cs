@@ -47,7 +47,11 @@ public class FruitShop : MonoBehaviour
 
     public void enableWaitCustomer()
     {
-        StartCoroutine(seatCustomers());
+        // Customers leaving as the scene closes find the spawner already gone.
+        if (gameObject.activeInHierarchy)
+        {
+            StartCoroutine(seatCustomers());
+        }
     }
 
     /// <summary>

@@ -206,6 +206,8 @@ namespace UnityEngine
             if (o.destroyed) return;
             if (o is GameObject g)
             {
+                // OnDisable reaches the whole hierarchy while its components are still there, as in Unity.
+                foreach (MonoBehaviour b in ActiveStates(g).Where(p => p.Value).SelectMany(p => p.Key.components).OfType<MonoBehaviour>().ToList()) Disable(b);
                 foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
                 foreach (Component c in g.components.ToList()) DestroyNow(c);
                 if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
