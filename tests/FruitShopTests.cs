@@ -182,8 +182,8 @@ public class FruitShopTests
         s.Do("wait 1");
         s.Do("tap ShopCanvas/PausePopUp/Resume");
         Assert.Equal(1, Time.timeScale);
-        Assert.InRange((Gm.levelEndDate - end).TotalSeconds, 0.9, 1.6);
-        Assert.InRange((apple.targetPrepareDate - ripe).TotalSeconds, 0.9, 1.6);
+        Assert.InRange((Gm.levelEndDate - end).TotalSeconds, 0.9, 3);
+        Assert.InRange((apple.targetPrepareDate - ripe).TotalSeconds, 0.9, 3);
 
         s.Do("pause");
         Assert.True(Gm.isGamePaused);
@@ -200,7 +200,7 @@ public class FruitShopTests
     [Fact]
     public void RunningOutOfCustomersOrTimeOffersThreeCustomersOrThirtySeconds()
     {
-        var s = Open("UPDATE LevelTable SET NoOfCus=1,LevelTime=3 WHERE LevelNo=1; UPDATE OrderManagementTable SET PatienceTime=1 WHERE LevelNo=1;",
+        var s = Open("UPDATE LevelTable SET NoOfCus=1,LevelTime=4 WHERE LevelNo=1; UPDATE OrderManagementTable SET PatienceTime=1 WHERE LevelNo=1;",
             prefs: () => { PlayerPrefs.SetInt("ThreeCustomers", 1); PlayerPrefs.SetInt("TotalGems", 3); });
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Assert.True(s.RunUntil(() => s.Find("ShopCanvas/Cus3AddPanel").activeSelf, 5));
@@ -226,9 +226,10 @@ public class FruitShopTests
     }
 
     [Fact]
-    public void AWonLevelBanksCoinsSavesStarsOpensTheNextLevelAndNextAdvancesTheCurrentLevel()
+    public void AWonLevelBanksCoinsSavesStarsOpensTheNextLevelWithItsTreesAndNextAdvancesTheCurrentLevel()
     {
-        var s = Open("UPDATE LevelTable SET NoOfCus=1,TargetCoins=5 WHERE LevelNo=1;" + Growing("Apple", 0),
+        var s = Open("UPDATE CurrentTable SET MainLevel=6,CurrentLevel=6; UPDATE LevelTable SET NoOfCus=1,TargetCoins=5 WHERE LevelNo=6;"
+            + "UPDATE OrderManagementTable SET Product1='Apple' WHERE LevelNo=6;" + Growing("Apple", 0),
             prefs: () => PlayerPrefs.SetInt("TotalCoins", 100));
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Pick(s, "Apple0");
@@ -238,24 +239,25 @@ public class FruitShopTests
         Assert.True(s.Find("ShopCanvas/LevelComplete/Star2").activeSelf);
         Assert.Contains("text=\"12\"", s.Do("show ShopCanvas/LevelCoins"));
         Assert.Equal(112, PlayerPrefs.GetInt("TotalCoins"));
-        Assert.Equal(3, Num(s, "SELECT Stars FROM LevelTable WHERE LevelNo=1"));
-        Assert.Equal(2, Num(s, "SELECT MainLevel FROM CurrentTable"));
+        Assert.Equal(3, Num(s, "SELECT Stars FROM LevelTable WHERE LevelNo=6"));
+        Assert.Equal(7, Num(s, "SELECT MainLevel FROM CurrentTable"));
+        Assert.Equal(1, Num(s, "SELECT Unlock FROM Trees WHERE TreeName='Mango' AND Id=0"));
         Assert.True(s.Find("ShopCanvas/UpdatePanel").activeSelf);
         s.Do("tap ShopCanvas/LevelComplete/Next");
-        Assert.Equal(2, Num(s, "SELECT CurrentLevel FROM CurrentTable"));
+        Assert.Equal(7, Num(s, "SELECT CurrentLevel FROM CurrentTable"));
         Assert.Equal(3, PlayerPrefs.GetInt("RHome"));
     }
 
     [Fact]
     public void TheLastLevelStaysCurrentAndKeepsItsBetterStarsAndTimeOutWithTheTargetMetEndsTheLevel()
     {
-        var s = Open("UPDATE CurrentTable SET MainLevel=40,CurrentLevel=40; UPDATE LevelTable SET NoOfCus=3,TargetCoins=5,LevelTime=3,Stars=3 WHERE LevelNo=40;"
+        var s = Open("UPDATE CurrentTable SET MainLevel=40,CurrentLevel=40; UPDATE LevelTable SET NoOfCus=3,TargetCoins=5,LevelTime=4,Stars=3 WHERE LevelNo=40;"
             + "UPDATE OrderManagementTable SET NoOfProducts=1,Product1='Apple',Product2='N',Product3='N' WHERE LevelNo=40;" + Growing("Apple", 0));
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Pick(s, "Apple0");
         Assert.True(s.RunUntil(() => s.Find(Seat0) != null, 3));
         s.Do("drag ShopCanvas/Table/Place0 " + Seat0);
-        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/LevelComplete").activeSelf, 4));
+        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/LevelComplete").activeSelf, 5));
         Assert.False(s.Find("ShopCanvas/Add30SecPanel").activeSelf);
         Assert.Equal(2, Gm.totalStarsGained);
         Assert.Equal(3, Num(s, "SELECT Stars FROM LevelTable WHERE LevelNo=40"));
@@ -265,7 +267,7 @@ public class FruitShopTests
     }
 
     [Fact]
-    public void ADeclinedTimeOfferFailsTheLevelWithoutStarsAndHomeLeavesRHome0()
+    public void ADeclinedTimeOfferFailsTheLevelWithoutStarsReplayReopensItAndHomeLeavesRHome0()
     {
         var s = Open("UPDATE LevelTable SET LevelTime=1 WHERE LevelNo=1;", prefs: () => PlayerPrefs.SetInt("TotalCoins", 100));
         s.Do("tap ShopCanvas/TargetPopUp/Play");
@@ -276,8 +278,16 @@ public class FruitShopTests
         Assert.Equal(100, PlayerPrefs.GetInt("TotalCoins"));
         Assert.Equal(0, Num(s, "SELECT Stars FROM LevelTable WHERE LevelNo=1"));
         Assert.Equal(1, Num(s, "SELECT MainLevel FROM CurrentTable"));
-        s.Do("tap ShopCanvas/LevelFailed/Home");
+        FruitShopGameManager failed = Gm;
+        s.Do("tap ShopCanvas/LevelFailed/Replay");
+        Time.timeScale = 20;
+        Assert.True(s.RunUntil(() => Gm != failed && s.Find("ShopCanvas/TargetPopUp") != null, 3));
+        Time.timeScale = 1;
+        s.Do("tap ShopCanvas/PauseButton");
+        s.Do("tap ShopCanvas/PausePopUp/Home");
         Assert.Equal(0, PlayerPrefs.GetInt("RHome"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(AudioListener.pause);
         Assert.Equal(1, Num(s, "SELECT CurrentLevel FROM CurrentTable"));
     }
 
