@@ -1,34 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// A customer's payment: a coin that, once collected, adds its price to the scene's score and frees
-/// the customer's seat.
+/// The coins a paying customer leaves on its seat. Collecting them credits the scene's manager
+/// and frees the seat; the customer writes coinsPrice and seatId before the coins are cloned.
 /// </summary>
-public class CoinsCollect : MonoBehaviour
-{
-    public int coinsPrice;
-    public int seatId;
-    bool collected;
+public class CoinsCollect : MonoBehaviour {
 
-    /// <summary>
-    /// A coin counts once: the level end may collect it before its own pickup does.
-    /// </summary>
-    public void ClickCoins(int sceneIndex)
-    {
-        if (collected)
-        {
-            return;
-        }
-        collected = true;
-        switch (sceneIndex)
-        {
-            case 3:
-                FruitShopGameManager.instance.updateScore(coinsPrice);
-                FruitShop.instance.noOfSeatsFree[seatId] = false;
-                FruitShop.instance.activeCoins.Remove(gameObject);
-                break;
-        }
-        GameSoundController.instance.playCoinsCollectSound(GetComponent<AudioSource>());
-        Destroy(gameObject, 1f);
-    }
+	public int coinsPrice;
+	public int seatId;
+	bool isCollected;
+
+	//sceneIndex is the build index of the shop the coins lie in
+	public void ClickCoins(int sceneIndex) {
+		// The level end collects every coin left, and the customer's own pickup may come after it.
+		if (isCollected) {
+			return;
+		}
+		isCollected = true;
+		switch (sceneIndex) {
+		case 3:
+			FruitShopGameManager.instance.updateScore (coinsPrice);
+			FruitShop.instance.noOfSeatsFree [seatId] = false;
+			FruitShop.instance.activeCoins.Remove (gameObject);
+			break;
+		}
+		GameSoundController.instance.playCoinsCollectSound (GetComponent<AudioSource> ());
+		Destroy (gameObject);
+	}
 }

@@ -160,7 +160,9 @@ public class FruitShopTests
         Assert.Contains("sprite=AC", order);
         s.Do("drag ShopCanvas/Table/Place1 " + Seat0);
         Assert.True(s.Find("ShopCanvas/Table/Place1").activeSelf);
+        GameObject slot = s.Find(Seat0 + "/WishBox/One/P0");
         s.Do("drag ShopCanvas/Table/Cutter/AC " + Seat0);
+        Assert.Equal(Vector3.one, slot.transform.localScale);
         Assert.True(s.RunUntil(() => Gm.gainedCoins > 0, 2));
         Assert.Equal(12 + 4, Gm.gainedCoins);
         Assert.Contains("text=\"16/25\"", s.Do("show ShopCanvas/Score"));
