@@ -18,6 +18,11 @@ public class CoinsCollect : MonoBehaviour {
 		}
 		isCollected = true;
 		switch (sceneIndex) {
+		case 2:
+			AnimalShopGamemanager.instance.updateScore (coinsPrice);
+			AnimalShop.instance.noOfSeatsFree [seatId] = false;
+			AnimalShop.instance.activeCoins.Remove (gameObject);
+			break;
 		case 3:
 			FruitShopGameManager.instance.updateScore (coinsPrice);
 			FruitShop.instance.noOfSeatsFree [seatId] = false;
