@@ -28,6 +28,11 @@ public class CoinsCollect : MonoBehaviour {
 			AnimalShop.instance.noOfSeatsFree [seatId] = false;
 			AnimalShop.instance.activeCoins.Remove (gameObject);
 			break;
+		case 3:
+			FruitShopGameManager.instance.updateScore (coinsPrice);
+			FruitShop.instance.noOfSeatsFree [seatId] = false;
+			FruitShop.instance.activeCoins.Remove (gameObject);
+			break;
 		}
 		GameSoundController.instance.playCoinsCollectSound (GetComponent<AudioSource> ());
 		Destroy (gameObject);

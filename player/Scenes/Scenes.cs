@@ -9,6 +9,7 @@ public static class Scenes
         Add(0, MenuScene.Build);
         Add(1, VegetableScene.Build);
         Add(2, AnimalScene.Build);
+        Add(3, FruitScene.Build);
     }
 
     static void Add(int index, Action builder)
