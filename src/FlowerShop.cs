@@ -1,130 +1,147 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sends the level's customers to the free seats, one order row each, and tells the game manager
-/// when the last of them has left.
+/// Brings the level's customers in from a pool, one to each free seat, with their orders from the
+/// database, and ends the round when the last of them has left.
 /// </summary>
 public class FlowerShop : MonoBehaviour
 {
     public static FlowerShop instance;
     public FlowerShopDBMS db;
     public FlowerShopGameManager gmmngr;
-    public GameObject customerWaitingParent, customerMovingParent;
-    //the pooled customers; noOfCustomerFree[i] is true while customers[i] is out
-    public GameObject[] customers;
-    public bool[] noOfCustomerFree;
-    //seat x positions; noOfSeatsFree[i] is true while seat i is taken
-    public Vector2[] seatPositions;
-    public bool[] noOfSeatsFree;
-    //[0] left door, [1] right door
-    public Vector2[] createPositions;
-    public int minSpeed = 150, maxSpeed = 250;
-    public List<GameObject> totalActiveCustomers = new List<GameObject>();
-    public List<GameObject> activeCoins = new List<GameObject>();
 
-    //customers still to come
+    public GameObject[] customers;
+    public Vector2[] seatPositions;
+    //0 for left and 1 for right
+    public Vector2[] createPositions;
+    public bool[] noOfSeatsFree;
+    public bool[] noOfCustomerFree;
+    public int customerSpeed = 300;
+
     public int levelCustomers;
-    //customers who must still finish before the round ends
     public int totalCustomersCount;
-    //next order row and next product id
     public int curCustomers;
     public int productId;
+
+    public GameObject customerWaitingParent;
+    public GameObject customerMovingParent;
+    public List<GameObject> activeCoins = new List<GameObject>();
+    public List<GameObject> totalActiveCustomers = new List<GameObject>();
 
     void Awake()
     {
         instance = this;
+        // true marks a taken seat or customer, false a free one.
+        noOfSeatsFree = new bool[seatPositions.Length];
+        noOfCustomerFree = new bool[customers.Length];
     }
+
     public void startCreatingCustomer()
     {
-        enableWaitCustomer();
+        for (int i = 0; i < seatPositions.Length; i++)
+        {
+            enableWaitCustomer();
+        }
     }
-    /// <summary>
-    /// Fills every free seat with the next customer while customers remain and the level runs. The
-    /// order rows wrap round, so a bonus wave asked for after the last row starts again at row 0.
-    /// </summary>
+
     public void enableWaitCustomer()
     {
-        for (int seat = 0; seat < noOfSeatsFree.Length; seat++)
-        {
-            if (levelCustomers <= 0 || gmmngr.isGameOver || !gmmngr.isGameStarted || db.customerPatienceTime.Count == 0)
-            {
-                return;
-            }
-            int customer = System.Array.IndexOf(noOfCustomerFree, false);
-            if (noOfSeatsFree[seat] || customer < 0)
-            {
-                continue;
-            }
-            noOfSeatsFree[seat] = true;
-            noOfCustomerFree[customer] = true;
-            levelCustomers--;
-            createCustomer(customers[customer].GetComponent<FlowerCustomerController>(), seat, customer);
-        }
+        StartCoroutine(seatCustomer());
     }
-    public void createCustomer(FlowerCustomerController cus, int seat, int customer)
+
+    /// <summary>
+    /// Seats the next customer of the level, if one is still to come and a seat and a pooled customer
+    /// are free. It waits a frame, as a leaving customer calls this while it is being deactivated.
+    /// </summary>
+    IEnumerator seatCustomer()
     {
-        int row = curCustomers % db.customerPatienceTime.Count;
-        int noOfProducts = db.customerNoOfProducts[row];
-        curCustomers++;
-        cus.customerPatienceTime = db.customerPatienceTime[row];
-        cus.seatID = seat;
-        cus.customerID = customer;
-        cus.customerSeat = seatPositions[seat];
-        // Customers come in from either door and leave by the other.
-        cus.direction = Random.Range(0, 2) == 0 ? 1 : -1;
-        cus.transform.SetParent(customerMovingParent.transform);
-        cus.transform.localPosition = cus.direction == 1 ? createPositions[0] : createPositions[1];
-        GameObject wish = noOfProducts == 1 ? cus.singleProduct : (noOfProducts == 2 ? cus.twoProduct : cus.threeProduct);
+        yield return null;
+        if (levelCustomers <= 0 || !gmmngr.isGameStarted || gmmngr.isGameOver)
+        {
+            yield break;
+        }
+        int seat = System.Array.IndexOf(noOfSeatsFree, false);
+        int cus = System.Array.IndexOf(noOfCustomerFree, false);
+        if (seat < 0 || cus < 0)
+        {
+            yield break;
+        }
+        // Extra customers start the order rows again from the first one.
+        if (curCustomers >= db.customerPatienceTime.Count)
+        {
+            curCustomers = 0;
+            productId = 0;
+        }
+        FlowerCustomerController customer = customers[cus].GetComponent<FlowerCustomerController>();
+        customer.customerPatienceTime = db.customerPatienceTime[curCustomers];
+        int noOfProducts = db.customerNoOfProducts[curCustomers];
+        GameObject products = customer.singleProduct;
+        if (noOfProducts == 2)
+        {
+            products = customer.twoProduct;
+        }
+        else if (noOfProducts == 3)
+        {
+            products = customer.threeProduct;
+        }
+        products.SetActive(true);
         for (int i = 0; i < noOfProducts; i++)
         {
-            string id = db.customerProductsOrderId[productId % db.customerProductsOrderId.Count];
+            string id = db.customerProductsOrderId[productId];
             productId++;
-            GameObject product = wish.transform.GetChild(i).gameObject;
-            product.tag = id;
-            product.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>(id);
-            cus.productsRequiredId.Add(id);
-            cus.requiredProducts.Add(product);
+            GameObject slot = products.transform.GetChild(i).gameObject;
+            slot.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>(id);
+            slot.tag = id;
+            customer.productsRequiredId.Add(id);
+            customer.requiredProducts.Add(slot);
         }
-        wish.SetActive(true);
-        cus.customerWishBox.SetActive(false);
-        totalActiveCustomers.Add(cus.gameObject);
-        cus.gameObject.SetActive(true);
+        customer.seatID = seat;
+        customer.customerID = cus;
+        customer.customerSeat = seatPositions[seat];
+        // Seats left of the middle are reached from the left entry, the others from the right.
+        customer.direction = seatPositions[seat].x < 0 ? 1 : -1;
+        customers[cus].transform.SetParent(customerMovingParent.transform, false);
+        customers[cus].transform.localPosition = customer.direction == 1 ? createPositions[0] : createPositions[1];
+        noOfSeatsFree[seat] = true;
+        noOfCustomerFree[cus] = true;
+        levelCustomers--;
+        curCustomers++;
+        totalActiveCustomers.Add(customers[cus]);
+        customers[cus].SetActive(true);
     }
+
     public int returnCustomerSpeed()
     {
-        return Random.Range(minSpeed, maxSpeed);
+        return customerSpeed;
     }
-    public void MoveAllCustomerToOutShop()
-    {
-        GameObject[] active = totalActiveCustomers.ToArray();
-        for (int i = 0; i < active.Length; i++)
-        {
-            active[i].GetComponent<FlowerCustomerController>().gameOverMove();
-        }
-    }
-    /// <summary>
-    /// Pays out the coins still lying on the counter, so they count before the stars.
-    /// </summary>
-    public void collectAllCoins()
-    {
-        GameObject[] coins = activeCoins.ToArray();
-        for (int i = 0; i < coins.Length; i++)
-        {
-            coins[i].GetComponent<CoinsCollect>().ClickCoins(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-        }
-    }
-    /// <summary>
-    /// Called as each customer leaves the seat. When the last one of the round has left, the game
-    /// manager offers more customers or ends the level.
-    /// </summary>
+
     public void checkIsGameCompleted()
     {
         totalCustomersCount--;
         if (totalCustomersCount <= 0 && !gmmngr.isGameOver)
         {
             gmmngr.check3CustmerNeed();
+        }
+    }
+
+    public void MoveAllCustomerToOutShop()
+    {
+        GameObject[] cus_Array = totalActiveCustomers.ToArray();
+        for (int i = 0; i < cus_Array.Length; i++)
+        {
+            cus_Array[i].GetComponent<FlowerCustomerController>().gameOverMove();
+        }
+    }
+
+    public void collectAllCoins()
+    {
+        GameObject[] coins = activeCoins.ToArray();
+        for (int i = 0; i < coins.Length; i++)
+        {
+            coins[i].GetComponent<CoinsCollect>().ClickCoins(4);
         }
     }
 }

@@ -58,7 +58,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void updateCurrentLevel(int level)
     {
-        db.updateFieldstoDatabse("'CurrentTable'", new string[] { "CurrentLevel=" + level }, "CurrentLevel=" + currentPlayingLevel);
+        db.executeWithValues("UPDATE 'CurrentTable' SET CurrentLevel=@p0", level);
     }
 
     public void fetchFlowerDetails ()
@@ -75,7 +75,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void updateFlowerInformation(string flowerName,int flowerId, int flowerStatus, string flowerTargetDate)
     {
-        db.update2FieldstoDatabse("'Flowers'", new string[] {"Status=" +flowerStatus,"TargetDate='"+escapeValue(flowerTargetDate)+"'" }, "FlowerName='" + escapeValue(flowerName)+ "'", "Id=" + flowerId);
+        db.executeWithValues("UPDATE 'Flowers' SET Status=@p0,TargetDate=@p1 WHERE FlowerName=@p2 AND Id=@p3", flowerStatus, flowerTargetDate, flowerName, flowerId);
     }
 
     public void fetchingTheLevelDetails()
@@ -195,7 +195,7 @@ public class FlowerShopDBMS : MonoBehaviour
     public int getCurrentStatusOfPlant(string name,int id)
     {
         int x = 0;
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'Flowers'", new string[] { "Unlock" }, "FlowerName='" + escapeValue(name) + "'", "Id=" + id);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Unlock FROM 'Flowers' WHERE FlowerName=@p0 AND Id=@p1", name, id);
         while (reader.Read())
         {
             x = reader.GetInt32(0);

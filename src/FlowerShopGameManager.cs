@@ -116,11 +116,11 @@ public class FlowerShopGameManager : MonoBehaviour
                 currentConsumeTime = (int)(levelTimeSpan.TotalSeconds);
 
                
-                // Reaching zero ends the level. beforeGameOverSteps sets isGameOver, which ends
-                // this loop, so the end steps run once from here.
+                // Reaching zero ends the level, or offers 30 more seconds while the target is not
+                // reached. The offer pauses the game, so this loop waits until it is taken or declined.
                 if (levelTimeSpan.TotalSeconds <= 0)
                 {
-                    beforeGameOverSteps();
+                    check30SecNeed();
                 }
                 
             }
@@ -146,6 +146,7 @@ public class FlowerShopGameManager : MonoBehaviour
     {
         GameSoundController.instance.buttonClick();
         Time.timeScale = 1;
+        GameSoundController.instance.unpassSounds();
         levelFailedNextButton();
         // This runs after levelFailedNextButton has already written 4, so the last write wins and
         // the stored value is 0.
@@ -158,6 +159,7 @@ public class FlowerShopGameManager : MonoBehaviour
     {
         GameSoundController.instance.buttonClick();
         Time.timeScale = 1;
+        GameSoundController.instance.unpassSounds();
         saveToDatabase();
         StartCoroutine(replayGame());
 
