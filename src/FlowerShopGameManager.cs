@@ -716,7 +716,7 @@ public class FlowerShopGameManager : MonoBehaviour
                     newUpdateImage.sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>("GCard" + (state + 1));
                     break;
                 case "WFlower":
-                    informationTitleText.text = "Whit Flower";
+                    informationTitleText.text = "White Flower";
                     newUpdateImage.sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>(butonId + "Update" + state);
                     break;
                 case "FlowerVaseBokeh":
