@@ -148,6 +148,15 @@ public static class MenuScene
         ui.downloadFiller = B.Add<Image>("Filler", ui.downloadPanel);
         ui.downloadFiller.fillAmount = 0;
         Btn("Cancel", ui.downloadPanel, ui.stopDownload);
+
+        // The cross-promotion icon (shown once its game and icon are fetched) and the interstitial ad.
+        IconPromoAd promo = B.Add<IconPromoAd>("IconPromo", null, 420, 260);
+        promo.JSONTRUE = B.Obj("JSONTRUE", promo.gameObject, 0, 0, false);
+        promo.ICON = B.Add<Image>("ICON", promo.JSONTRUE);
+        promo.ICONPromoButton = promo.ICON.gameObject.AddComponent<Button>();
+        promo.ICONPromoButton.onClick.AddListener(promo.OpenGame);
+        promo.ICONPromoText = B.Add<Text>("ICONPromoText", promo.JSONTRUE, 0, -60);
+        B.Add<GameAdds>("GameAdds");
     }
 
     static GameObject Panel(string name, GameObject parent) { return B.Obj(name, parent, 0, 0, false); }
