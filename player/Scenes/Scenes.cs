@@ -8,6 +8,7 @@ public static class Scenes
     {
         Add(0, MenuScene.Build);
         Add(2, AnimalScene.Build);
+        Add(4, FlowerScene.Build);
     }
 
     static void Add(int index, Action builder)
