@@ -16,6 +16,9 @@ public class FlowerGameUI : MonoBehaviour {
     void Awake() {
         instance = this;
     }
+    void Start() {
+        displayTotaCoinsAndGems();
+    }
     /// <summary>
     /// Called once the level has ended and the stars are counted. Only a reached target wins; the
     /// earned coins are banked either way.
