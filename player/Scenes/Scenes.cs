@@ -10,6 +10,7 @@ public static class Scenes
         Add(1, VegetableScene.Build);
         Add(2, AnimalScene.Build);
         Add(3, FruitScene.Build);
+        Add(4, FlowerScene.Build);
     }
 
     static void Add(int index, Action builder)
