@@ -599,7 +599,7 @@ public class GrainShopGameManager : MonoBehaviour {
                     
                     break;
                 case "SOil":
-                       informationTitleText.text="Sunfloer Oil";
+                       informationTitleText.text="Sunflower Oil";
                        // Product items load sprites named by the item plus state+1. Equipment
                        // items use the item plus "Update" plus the state.
                        newUpdateImage.sprite = AssetBundleManager.bundleManagerInstance.bundle[2].LoadAsset<Sprite>(butonId+(state+1));
