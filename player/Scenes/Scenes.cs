@@ -7,6 +7,7 @@ public static class Scenes
     public static void Register()
     {
         Add(0, MenuScene.Build);
+        Add(5, GrainScene.Build);
     }
 
     static void Add(int index, Action builder)
