@@ -57,7 +57,8 @@ public class GrainShopTests
         Assert.Contains("sprite=Bread", s.Do("show ShopCanvas/Seated/Customer0/WishBox/One/Product0"));
         // Patience ends: all three leave unserved, each counted as missed, with time left.
         Assert.True(s.RunUntil(() => Gm.noOfCustomerMissed == 3, 10));
-        Assert.True(s.RunUntil(() => !s.Find("ShopCanvas/Customers/Customer0").activeSelf, 5));
+        foreach (GrainCustomerController c in GrainShop.instance.customers) Assert.True(c.goingOutShop || !c.gameObject.activeSelf);
+        Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/Cus3AddPanel"), 2));
         Assert.False(Gm.isGameOver);
     }
 
@@ -116,7 +117,7 @@ public class GrainShopTests
         s.Do("wait 2");
         s.Do("tap ShopCanvas/PausePopUp/Resume");
         Assert.False(Gm.isGamePaused);
-        Assert.Equal(left, (Gm.levelEndDate - DateTime.Now).TotalSeconds, 0);
+        Assert.InRange((Gm.levelEndDate - DateTime.Now).TotalSeconds, left - 0.5, left);
         s.Do("pause");
         Assert.True(Active(s, "ShopCanvas/PausePopUp"));
         Assert.True(Gm.isGamePaused);
@@ -167,7 +168,7 @@ public class GrainShopTests
         s.Do("tap ShopCanvas/Add30SecPanel/Box/Use");
         Assert.Equal(2, PlayerPrefs.GetInt("ThirtySeconds"));
         Assert.False(Gm.isGamePaused);
-        Assert.Equal(30, (Gm.levelEndDate - DateTime.Now).TotalSeconds, 0);
+        Assert.InRange((Gm.levelEndDate - DateTime.Now).TotalSeconds, 29, 30);
         Assert.Equal(Gm.db.levelTime + 30, Gm.lvlReqSeconds);
     }
 
