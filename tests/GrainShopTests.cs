@@ -124,6 +124,10 @@ public class GrainShopTests
         // The plant's target date moved by the pause and is saved.
         DateTime saved = DateTime.ParseExact(Read(s, "SELECT TargetDate FROM Grains WHERE GrainName='WSeeds' AND Id=0"), "F", null);
         Assert.InRange((saved - DateTime.ParseExact(target, "F", null)).TotalSeconds, 1, 4);
+        // Home from the pause popup: the sounds play again and the menu opens on the map.
+        s.Do("tap ShopCanvas/PausePopUp/Home");
+        Assert.False(AudioListener.pause);
+        Assert.Equal(0, PlayerPrefs.GetInt("RHome"));
     }
 
     [Fact]
@@ -228,7 +232,12 @@ public class GrainShopTests
         Assert.Equal("1", Read(s, "SELECT State FROM ShopUpdate WHERE Name='WSeeds'"));
         Assert.Equal("1", Read(s, "SELECT Unlock FROM Grains WHERE GrainName='WSeeds' AND Id=1"));
         Assert.Equal("0", Read(s, "SELECT Unlock FROM Grains WHERE GrainName='WSeeds' AND Id=2"));
-        s.Do("tap ShopCanvas/LevelFailed/Home");
-        Assert.Equal(0, PlayerPrefs.GetInt("RHome"));
+        // Replay loads the level again, with the new plant.
+        s.Do("tap ShopCanvas/LevelFailed/Replay");
+        Time.timeScale = 20;
+        Assert.True(s.RunUntil(() => !Gm.isGameOver, 5));
+        s.Do("wait 0.1");
+        Assert.True(Active(s, "ShopCanvas/TargetPopUp"));
+        Assert.True(Active(s, "GrainCanvas/WSeeds/Plant1"));
     }
 }
