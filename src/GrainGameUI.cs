@@ -31,7 +31,8 @@ public class GrainGameUI : MonoBehaviour {
 
     /// <summary>
     /// A level is won when the coin target is reached. Stars are saved only when more than the
-    /// level's best, and winning the latest level opens the next one (40 is the last).
+    /// level's best, winning the latest level opens the next one (40 is the last), and a won level
+    /// offers an upgrade. The earned coins are banked either way.
     /// </summary>
     public void checkIslevelSuccess() {
         // The bonus offers leave the sounds paused when they are declined.
@@ -45,17 +46,19 @@ public class GrainGameUI : MonoBehaviour {
             }
             if (db.currentPlayingLevel == db.mainLevel && db.mainLevel < 40) {
                 db.updateMainTable(db.mainLevel + 1);
+                db.mainLevel++;
             }
             for (int i = 0; i < stars.Length; i++) {
                 stars[i].SetActive(i < gmmngr.totalStarsGained);
             }
             GameSoundController.instance.playGameWinSound();
             levelCompletePanel.SetActive(true);
+            gmmngr.doGameOverOperations();
+            gmmngr.chekctUpdateItem();
         } else {
             GameSoundController.instance.playGameLostSound();
             levelFailedPanel.SetActive(true);
+            gmmngr.doGameOverOperations();
         }
-        gmmngr.doGameOverOperations();
-        gmmngr.chekctUpdateItem();
     }
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sends the level's customers in from a pool, one seat each, in the order of the level's order
-/// rows, and tells the manager when the last one is done.
+/// Brings the level's customers in from a pool, one to each free seat, with their orders from the
+/// database, and ends the round when the last of them is done.
 /// </summary>
 public class GrainShop : MonoBehaviour
 {
@@ -13,124 +13,127 @@ public class GrainShop : MonoBehaviour
     public GrainShopDBMS db;
     public GrainShopGameManager gmmngr;
 
-    public GameObject customerWaitingParent, customerMovingParent;
-    /// <summary>
-    /// Pooled customers, inactive until sent in; noOfCustomerFree has one flag per customer.
-    /// </summary>
-    public GrainCustomerController[] customers;
-    /// <summary>
-    /// Seat x positions; noOfSeatsFree has one flag per seat (false = free). Even seats are
-    /// reached from the left entrance, odd seats from the right.
-    /// </summary>
-    public float[] seatPositions;
+    public GameObject[] customers;
+    public Vector2[] seatPositions;
+    //0 for left and 1 for right
+    public Vector2[] createPositions;
     public bool[] noOfSeatsFree;
     public bool[] noOfCustomerFree;
-    //[0] left entrance and exit, [1] right
-    public Vector2[] createPositions;
-    //Face sprite sheets in the veg bundle
-    public string[] customerSpriteIds;
-    public float customerDelay = 1f;
-    public int minSpeed = 150, maxSpeed = 200;
+    public int customerSpeed = 300;
 
-    public List<GameObject> totalActiveCustomers = new List<GameObject>();
-    public List<GameObject> activeCoins = new List<GameObject>();
-
-    //Customers still to come, customers still to finish, next order row and next product id
     public int levelCustomers;
     public int totalCustomersCount;
     public int curCustomers;
     public int productId;
-    bool isCreating;
+
+    public GameObject customerWaitingParent;
+    public GameObject customerMovingParent;
+    public List<GameObject> activeCoins = new List<GameObject>();
+    public List<GameObject> totalActiveCustomers = new List<GameObject>();
 
     void Awake()
     {
         instance = this;
+        // true marks a taken seat or customer, false a free one.
+        noOfSeatsFree = new bool[seatPositions.Length];
+        noOfCustomerFree = new bool[customers.Length];
     }
 
     public void startCreatingCustomer()
     {
-        totalCustomersCount = levelCustomers;
         enableWaitCustomer();
     }
 
-    /// <summary>
-    /// Sends waiting customers in, one every customerDelay seconds, while seats are free. The
-    /// order row is read when a customer is sent in, so a reset of curCustomers and productId
-    /// right after this call (Add3Customers) is taken into account.
-    /// </summary>
     public void enableWaitCustomer()
     {
-        if (!isCreating && gameObject.activeInHierarchy)
+        // Customers leaving as the scene closes find the spawner already gone.
+        if (gameObject.activeInHierarchy)
         {
-            StartCoroutine(createCustomers());
+            StartCoroutine(seatCustomers());
         }
     }
 
-    IEnumerator createCustomers()
+    /// <summary>
+    /// Seats the next customers of the level on the free seats, while customers are still to come and
+    /// pooled customers are free. It waits a frame, as a leaving customer calls this while it is being
+    /// deactivated.
+    /// </summary>
+    IEnumerator seatCustomers()
     {
-        isCreating = true;
-        while (levelCustomers > 0 && !gmmngr.isGameOver)
+        yield return null;
+        while (levelCustomers > 0 && gmmngr.isGameStarted && !gmmngr.isGameOver)
         {
-            yield return new WaitForSeconds(customerDelay);
             int seat = System.Array.IndexOf(noOfSeatsFree, false);
-            int customer = System.Array.IndexOf(noOfCustomerFree, false);
-            // A customer leaving calls enableWaitCustomer again.
-            if (seat < 0 || customer < 0)
+            int cus = System.Array.IndexOf(noOfCustomerFree, false);
+            if (seat < 0 || cus < 0)
             {
-                break;
+                yield break;
             }
-            if (!gmmngr.isGamePaused && !gmmngr.isGameOver && levelCustomers > 0)
+            // Extra customers start the order rows again from the first one.
+            if (curCustomers >= db.customerPatienceTime.Count)
             {
-                createCustomer(seat, customer);
+                curCustomers = 0;
+                productId = 0;
             }
+            GrainCustomerController customer = customers[cus].GetComponent<GrainCustomerController>();
+            customer.customerPatienceTime = db.customerPatienceTime[curCustomers];
+            customer.requiredProductsCount = db.customerNoOfProducts[curCustomers];
+            GameObject products = customer.singleProduct;
+            if (customer.requiredProductsCount == 2)
+            {
+                products = customer.twoProduct;
+            }
+            else if (customer.requiredProductsCount == 3)
+            {
+                products = customer.threeProduct;
+            }
+            products.SetActive(true);
+            for (int i = 0; i < customer.requiredProductsCount; i++)
+            {
+                string id = db.customerProductsOrderId[productId];
+                productId++;
+                GameObject slot = products.transform.GetChild(i).gameObject;
+                slot.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[2].LoadAsset<Sprite>(id);
+                slot.tag = id;
+                customer.productsRequiredId.Add(id);
+                customer.requiredProducts.Add(slot);
+            }
+            customer.seatID = seat;
+            customer.customerID = cus;
+            customer.customerSeat = seatPositions[seat];
+            // Seats left of the middle are reached from the left entry, the others from the right.
+            customer.direction = seatPositions[seat].x < 0 ? 1 : -1;
+            customers[cus].transform.SetParent(customerMovingParent.transform, false);
+            customers[cus].transform.localPosition = customer.direction == 1 ? createPositions[0] : createPositions[1];
+            noOfSeatsFree[seat] = true;
+            noOfCustomerFree[cus] = true;
+            levelCustomers--;
+            curCustomers++;
+            totalActiveCustomers.Add(customers[cus]);
+            customers[cus].SetActive(true);
         }
-        isCreating = false;
-    }
-
-    public void createCustomer(int seat, int customer)
-    {
-        noOfSeatsFree[seat] = true;
-        noOfCustomerFree[customer] = true;
-        GrainCustomerController cus = customers[customer];
-        cus.seatID = seat;
-        cus.customerID = customer;
-        cus.customerPatienceTime = db.customerPatienceTime[curCustomers];
-        cus.requiredProductsCount = db.customerNoOfProducts[curCustomers];
-        GameObject wish = cus.requiredProductsCount == 1 ? cus.singleProduct : cus.requiredProductsCount == 2 ? cus.twoProduct : cus.threeProduct;
-        wish.SetActive(true);
-        for (int i = 0; i < cus.requiredProductsCount; i++)
-        {
-            string id = db.customerProductsOrderId[productId];
-            productId++;
-            GameObject product = wish.transform.GetChild(i).gameObject;
-            product.tag = id;
-            product.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[2].LoadAsset<Sprite>(id);
-            cus.productsRequiredId.Add(id);
-            cus.requiredProducts.Add(product);
-        }
-        cus.direction = seat % 2 == 0 ? 1 : -1;
-        Vector2 start = createPositions[seat % 2];
-        cus.customerSeat = new Vector2(seatPositions[seat], start.y);
-        cus.spriteId = customerSpriteIds[Random.Range(0, customerSpriteIds.Length)];
-        cus.transform.SetParent(customerMovingParent.transform, false);
-        cus.transform.localPosition = start;
-        curCustomers++;
-        levelCustomers--;
-        totalActiveCustomers.Add(cus.gameObject);
-        cus.gameObject.SetActive(true);
     }
 
     public int returnCustomerSpeed()
     {
-        return Random.Range(minSpeed, maxSpeed);
+        return customerSpeed;
+    }
+
+    public void checkIsGameCompleted()
+    {
+        totalCustomersCount--;
+        if (totalCustomersCount <= 0 && !gmmngr.isGameOver)
+        {
+            gmmngr.check3CustmerNeed();
+        }
     }
 
     public void MoveAllCustomerToOutShop()
     {
-        GameObject[] active = totalActiveCustomers.ToArray();
-        for (int i = 0; i < active.Length; i++)
+        GameObject[] cus_Array = totalActiveCustomers.ToArray();
+        for (int i = 0; i < cus_Array.Length; i++)
         {
-            active[i].GetComponent<GrainCustomerController>().gameOverMove();
+            cus_Array[i].GetComponent<GrainCustomerController>().gameOverMove();
         }
     }
 
@@ -139,20 +142,7 @@ public class GrainShop : MonoBehaviour
         GameObject[] coins = activeCoins.ToArray();
         for (int i = 0; i < coins.Length; i++)
         {
-            coins[i].SendMessage("ClickCoins", UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-        }
-    }
-
-    /// <summary>
-    /// Called as each customer finishes; after the last one the manager offers more customers or
-    /// ends the level.
-    /// </summary>
-    public void checkIsGameCompleted()
-    {
-        totalCustomersCount--;
-        if (totalCustomersCount <= 0 && !gmmngr.isGameOver)
-        {
-            gmmngr.check3CustmerNeed();
+            coins[i].GetComponent<CoinsCollect>().ClickCoins(5);
         }
     }
 }

@@ -125,6 +125,7 @@ public class GrainShopDBMS : MonoBehaviour
         }
         reader.Close();
         grainShop.levelCustomers = levelCustomers;
+        grainShop.totalCustomersCount = levelCustomers;
     }
 
 	public void setTargetDisplay()

@@ -92,10 +92,10 @@ public class GrainShopGameManager : MonoBehaviour {
 				currentConsumeTime = (int)levelTimeSpan.TotalSeconds;
 
 				// Both filler bars read the remaining seconds divided by lvlReqSeconds, so they
-				// show full at the start and reach zero here, which ends the level through the
-				// same path as the other end-of-level routes.
+				// show full at the start and reach zero here, which ends the level, or offers 30
+				// more seconds while the target is not reached.
 				if (levelTimeSpan.TotalSeconds <= 0) {
-					beforeGameOverSteps ();
+					check30SecNeed ();
 				}
 			}
 			yield return null;

@@ -57,7 +57,7 @@ public class GrainShopTests
         Assert.Contains("sprite=Bread", s.Do("show ShopCanvas/Seated/Customer0/WishBox/One/Product0"));
         // Patience ends: all three leave unserved, each counted as missed, with time left.
         Assert.True(s.RunUntil(() => Gm.noOfCustomerMissed == 3, 10));
-        foreach (GrainCustomerController c in GrainShop.instance.customers) Assert.True(c.goingOutShop || !c.gameObject.activeSelf);
+        foreach (GameObject c in GrainShop.instance.customers) Assert.True(c.GetComponent<GrainCustomerController>().goingOutShop || !c.activeSelf);
         Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/Cus3AddPanel"), 2));
         Assert.False(Gm.isGameOver);
     }
@@ -134,7 +134,6 @@ public class GrainShopTests
     public void CustomersRunOutWithTimeLeftOffersThreeMoreBoughtForThreeGemsOrDeclined()
     {
         var s = Open(0, 2, Quick, "UPDATE LevelTable SET NoOfCus=1");
-        GrainShop.instance.customerDelay = 0.1f;
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/Cus3AddPanel"), 8));
         Assert.True(Gm.isGamePaused);
@@ -157,15 +156,17 @@ public class GrainShopTests
         s.Do("tap ShopCanvas/Cus3AddPanel/Box/No");
         Assert.True(Gm.isGameOver);
         Assert.True(Active(s, "ShopCanvas/LevelFailed"));
+        Assert.Equal("0", Read(s, "SELECT Stars FROM LevelTable WHERE LevelNo=1"));
     }
 
     [Fact]
-    public void ThirtySecondsOfferUsedOrBoughtForThreeGems()
+    public void TimeUpBelowTheTargetOffersThirtySecondsUsedOrBoughtForThreeGems()
     {
-        var s = Open(0, 3);
+        var s = Open(0, 3, "UPDATE LevelTable SET LevelTime=1");
         s.Do("tap ShopCanvas/TargetPopUp/Play");
-        s.Do("call GameManager check30SecNeed");
-        Assert.True(Active(s, "ShopCanvas/Add30SecPanel"));
+        Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/Add30SecPanel"), 5));
+        Assert.True(Gm.isGamePaused);
+        Assert.False(Gm.isGameOver);
         s.Do("tap ShopCanvas/Add30SecPanel/Box/Use");
         s.Do("tap ShopCanvas/PurchaseTimePanel/Buy");
         Assert.Equal(3, PlayerPrefs.GetInt("ThirtySeconds"));
@@ -183,6 +184,7 @@ public class GrainShopTests
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Gm.updateScore(120);
         Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/LevelComplete"), 5));
+        Assert.False(Active(s, "ShopCanvas/Add30SecPanel"));
         Assert.Equal(2, Gm.totalStarsGained);
         Assert.True(Active(s, "ShopCanvas/LevelComplete/Star2"));
         Assert.False(Active(s, "ShopCanvas/LevelComplete/Star3"));
@@ -209,14 +211,12 @@ public class GrainShopTests
     }
 
     [Fact]
-    public void UpgradeOfferAtLevelEndASeedUpgradeUnlocksTheNextLockedSlot()
+    public void UpgradeOfferAfterAWonLevelASeedUpgradeUnlocksTheNextLockedSlot()
     {
-        var s = Open(1000, 0, "UPDATE LevelTable SET LevelTime=1 WHERE LevelNo=1");
+        var s = Open(1000, 0, "UPDATE LevelTable SET LevelTime=1,TargetCoins=0 WHERE LevelNo=1");
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Assert.True(s.RunUntil(() => Active(s, "ShopCanvas/UpdatePanel"), 5));
-        // The target was not reached: failed, no stars saved.
-        Assert.True(Active(s, "ShopCanvas/LevelFailed"));
-        Assert.Equal("0", Read(s, "SELECT Stars FROM LevelTable WHERE LevelNo=1"));
+        Assert.True(Active(s, "ShopCanvas/LevelComplete"));
         Assert.Contains("Wheat Plants", s.Do("show ShopCanvas/UpdatePanel/Title"));
         Assert.Contains("sprite=WSeedsUpdate0", s.Do("show ShopCanvas/UpdatePanel/Image"));
         Assert.Contains("text=\"150\"", s.Do("show ShopCanvas/UpdatePanel/Coins"));
@@ -233,7 +233,7 @@ public class GrainShopTests
         Assert.Equal("1", Read(s, "SELECT Unlock FROM Grains WHERE GrainName='WSeeds' AND Id=1"));
         Assert.Equal("0", Read(s, "SELECT Unlock FROM Grains WHERE GrainName='WSeeds' AND Id=2"));
         // Replay loads the level again, with the new plant.
-        s.Do("tap ShopCanvas/LevelFailed/Replay");
+        s.Do("tap ShopCanvas/LevelComplete/Replay");
         Time.timeScale = 20;
         Assert.True(s.RunUntil(() => !Gm.isGameOver, 5));
         s.Do("wait 0.1");

@@ -81,17 +81,14 @@ public static class GrainScene
         shop.customerMovingParent = moving;
         shop.customerWaitingParent = global::Build.Obj("Seated", shopCanvas);
         shop.createPositions = new[] { new Vector2(-700, 115), new Vector2(700, 115) };
-        shop.seatPositions = new float[] { -300, 300, -100 };
-        shop.noOfSeatsFree = new bool[3];
-        shop.noOfCustomerFree = new bool[3];
-        shop.customerSpriteIds = new[] { "Customer1", "Customer2" };
-        shop.minSpeed = 300; shop.maxSpeed = 400;
-        shop.customers = new GrainCustomerController[3];
+        shop.seatPositions = new[] { new Vector2(-300, 115), new Vector2(300, 115), new Vector2(-100, 115) };
+        shop.customers = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
             GrainCustomerController cus = global::Build.Add<GrainCustomerController>("Customer" + i, moving, active: false, tag: i % 2 == 0 ? "M" : "FM");
             cus.gameObject.AddComponent<Image>();
             cus.gameObject.AddComponent<AudioSource>();
+            cus.spriteId = "GrainCustomer" + (i % 2 + 1);
             cus.grainShop = shop; cus.gmmngr = gm;
             cus.customerTimer = global::Build.Add<Slider>("Timer", cus.gameObject);
             cus.customerWishBox = global::Build.Obj("WishBox", cus.gameObject, 0, 120, false);
@@ -103,7 +100,7 @@ public static class GrainScene
                 for (int p = 0; p <= n; p++) global::Build.Add<Image>("Product" + p, wishes[n], p * 40);
             }
             cus.singleProduct = wishes[0]; cus.twoProduct = wishes[1]; cus.threeProduct = wishes[2];
-            shop.customers[i] = cus;
+            shop.customers[i] = cus.gameObject;
         }
 
         gm.cus3AddPanel = Panel("Cus3AddPanel", shopCanvas);
