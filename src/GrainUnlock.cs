@@ -64,7 +64,15 @@ public class GrainUnlock : MonoBehaviour {
         return PlayerPrefs.GetInt(id);
     }
 
+    /// <summary>
+    /// The help's close button: the level clock and the customers start only now.
+    /// </summary>
     public void closeHelpWindow() {
+        wheatHelp.SetActive(false);
+        sunflowerHelp.SetActive(false);
+        sauceHelp.SetActive(false);
+        coffeeHelp.SetActive(false);
+        popcornHelp.SetActive(false);
         GrainShopGameManager.instance.enableCustomers();
     }
 

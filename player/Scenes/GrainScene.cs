@@ -144,7 +144,7 @@ public static class GrainScene
         gm.coinsErrorPopup = Panel("CoinsErrorPopup", shopCanvas);
 
         grainUnlock.wheatHelp = Panel("WheatHelp", shopCanvas);
-        Button("Close", grainUnlock.wheatHelp, () => { grainUnlock.wheatHelp.SetActive(false); grainUnlock.closeHelpWindow(); });
+        Button("Close", grainUnlock.wheatHelp, grainUnlock.closeHelpWindow);
         grainUnlock.helpIcons = new[] { global::Build.Obj("ShopHelpIcon", shopCanvas, active: false), global::Build.Obj("FarmHelpIcon", gm.jumpToFarmButton, active: false) };
 
         gm.table = global::Build.Obj("Table", shopCanvas);
