@@ -11,6 +11,7 @@ public static class Scenes
         Add(2, AnimalScene.Build);
         Add(3, FruitScene.Build);
         Add(4, FlowerScene.Build);
+        Add(5, GrainScene.Build);
     }
 
     static void Add(int index, Action builder)
