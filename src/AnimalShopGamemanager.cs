@@ -159,11 +159,11 @@ public class AnimalShopGamemanager : MonoBehaviour
                 levelTimeSpan = levelEndDate - DateTime.Now;
                 levelTimeFiller (levelTimeSpan.TotalSeconds);
                 currentConsumeTime = (int)levelTimeSpan.TotalSeconds;
-                // At or below zero this ends the level, and beforeGameOverSteps sets isGameOver,
-                // which also ends this loop after the current frame.
+                // At or below zero this ends the level (beforeGameOverSteps sets isGameOver, which
+                // also ends this loop) or pauses it while the 30-second offer is open.
                 if (levelTimeSpan.TotalSeconds <= 0)
                 {
-                   beforeGameOverSteps();
+                   check30SecNeed();
                 }
             }
             yield return null;

@@ -135,9 +135,9 @@ public class Gamemanager : MonoBehaviour {
 				currentConsumeTime=(int)levelTimeSpan.TotalSeconds;
 				if(levelTimeSpan.TotalSeconds<=0){
 					print ("Time is over");
-					// beforeGameOverSteps sets isGameOver, so this runs at most once before the
-					// loop exits.
-					beforeGameOverSteps();
+					// check30SecNeed ends the level (beforeGameOverSteps sets isGameOver, which
+					// ends this loop) or pauses it while the 30-second offer is open.
+					check30SecNeed();
 				}
 			}
 			yield return 0;

@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Seats the vegetable shop's customers: while the level runs it sends the next customer, with
-/// the next order of OrderManagementTable, to a free seat, and it ends a batch of customers or
-/// the level's last second with the offers of Gamemanager.
+/// the next order of OrderManagementTable, to a free seat, and it ends a batch of customers with
+/// Gamemanager's offer of three more.
 /// </summary>
 public class ShopTable : MonoBehaviour {
 
@@ -50,10 +50,7 @@ public class ShopTable : MonoBehaviour {
 		Gamemanager gm = Gamemanager.instance;
 		while (!gm.isGameOver) {
 			if (!gm.isGamePaused) {
-				// The level's last second offers 30 more seconds while the target is not reached.
-				if ((gm.levelEndDate - DateTime.Now).TotalSeconds <= 1 && gm.gainedCoins < db.levelTarget) {
-					gm.check30SecNeed ();
-				} else if (levelCustomers > 0 && Time.time >= nextCustomerTime) {
+				if (levelCustomers > 0 && Time.time >= nextCustomerTime) {
 					int seat = returnFreeIndex (noOfSeatsFree);
 					int customer = returnFreeIndex (noOfCustomerFree);
 					if (seat >= 0 && customer >= 0) {

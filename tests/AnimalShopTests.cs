@@ -298,15 +298,16 @@ public class AnimalShopTests
         Assert.Equal(0, AnimalShop.instance.curCustomers);
 
         PlayerPrefs.SetInt("ThirtySeconds", 1);
-        s.Do("call GameManager check30SecNeed");
-        Assert.True(s.Find("ShopCanvas/Add30SecPanel").activeSelf);
+        Gm.levelEndDate = DateTime.Now;
+        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/Add30SecPanel").activeSelf, 1));
         float total = Gm.lvlReqSeconds;
         s.Do("tap ShopCanvas/Add30SecPanel/Box/Use");
         Assert.InRange((Gm.levelEndDate - DateTime.Now).TotalSeconds, 29, 30);
         Assert.Equal(total + 30, Gm.lvlReqSeconds);
         Assert.Equal(0, PlayerPrefs.GetInt("ThirtySeconds"));
 
-        s.Do("call GameManager check30SecNeed");
+        Gm.levelEndDate = DateTime.Now;
+        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/Add30SecPanel").activeSelf, 1));
         s.Do("tap ShopCanvas/Add30SecPanel/Box/Use");
         Assert.True(s.Find("ShopCanvas/PurchaseTime").activeSelf);
         s.Do("tap ShopCanvas/Add30SecPanel/Box/Close");
@@ -362,7 +363,9 @@ public class AnimalShopTests
 
         var failed = Open(f => Query(f, "UPDATE LevelTable SET LevelTime=1, TargetCoins=50 WHERE LevelNo=1"), "AH1");
         failed.Do("tap ShopCanvas/TargetPopUp/Play");
-        Assert.True(failed.RunUntil(() => Gm.isGameOver, 3));
+        Assert.True(failed.RunUntil(() => failed.Find("ShopCanvas/Add30SecPanel").activeSelf, 3));
+        failed.Do("tap ShopCanvas/Add30SecPanel/Box/Close");
+        Assert.True(Gm.isGameOver);
         Assert.True(failed.Find("ShopCanvas/LevelFailed").activeSelf);
         Assert.Equal(0, Int(failed, "SELECT Stars FROM LevelTable WHERE LevelNo=1"));
         Assert.Equal(1, Int(failed, "SELECT MainLevel FROM CurrentTable"));

@@ -280,7 +280,7 @@ public class VegetableShopTests
     {
         var s = Open("UPDATE LevelTable SET LevelTime=3 WHERE LevelNo=1;", () => PlayerPrefs.SetInt("ThirtySeconds", 1));
         Play(s);
-        Assert.True(s.RunUntil(() => Active(s, "Popups/Add30Seconds"), 4));
+        Assert.True(s.RunUntil(() => Active(s, "Popups/Add30Seconds"), 5));
         Assert.False(Gm.isGameOver);
         s.Do("tap Popups/Add30Seconds/Use");
         Assert.Equal(0, PlayerPrefs.GetInt("ThirtySeconds"));
