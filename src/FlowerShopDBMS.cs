@@ -32,12 +32,6 @@ public class FlowerShopDBMS : MonoBehaviour
 		fetchOrderDetails ();
 	}
 
-    string escapeValue(string value)
-    {
-        // Doubles single quotes so values can be placed inside SQL string literals.
-        return value == null ? value : value.Replace("'", "''");
-    }
-
     public void fetchCurrentValues()
     {
         System.Data.IDataReader reader = db.fetchFromDatabase("'CurrentTable'", new string[] { "MainLevel", "CurrentLevel" }, null);
@@ -53,7 +47,7 @@ public class FlowerShopDBMS : MonoBehaviour
     {
         // The match uses the MainLevel value held in memory, so the field must still match the
         // stored row.
-        db.updateFieldstoDatabse("'CurrentTable'", new string[] { "MainLevel="+value },"MainLevel="+mainLevel);
+        db.executeWithValues("UPDATE 'CurrentTable' SET MainLevel=@p0 WHERE MainLevel=@p1", value, mainLevel);
     }
 
     public void updateCurrentLevel(int level)
@@ -63,7 +57,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void fetchFlowerDetails ()
     {
-        System.Data.IDataReader reader = db.fetchFromDatabase ("'Flowers'", new string[]{ "FlowerName","Id", "Status", "TargetDate" }, "Unlock=" + 1);
+        System.Data.IDataReader reader = db.fetchFromDatabase ("'Flowers'", new string[]{ "FlowerName","Id", "Status", "TargetDate" }, "Unlock=1");
         while (reader.Read ()) {
             flowerCtrl.flowerName.Add(reader.GetString(0));
 			flowerCtrl.flowerId.Add (reader.GetInt32 (1));
@@ -80,7 +74,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void fetchingTheLevelDetails()
     {
-        System.Data.IDataReader reader = db.fetchFromDatabase("'LevelTable'", new string[] { "LevelTime", "TargetCoins","NoOfCus"}, "LevelNo=" + currentPlayingLevel);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT LevelTime,TargetCoins,NoOfCus FROM 'LevelTable' WHERE LevelNo=@p0", currentPlayingLevel);
         while (reader.Read())
         {
 			levelTime = reader.GetInt32 (0);
@@ -95,7 +89,7 @@ public class FlowerShopDBMS : MonoBehaviour
 	public int getLevelCurrentStar(int levelNo)
 	{
 		int noOfStars = 0;
-		System.Data.IDataReader reader = db.fetchFromDatabase("'LevelTable'", new string[] { "Stars"},"LevelNo="+levelNo);
+		System.Data.IDataReader reader = db.executeWithValues("SELECT Stars FROM 'LevelTable' WHERE LevelNo=@p0", levelNo);
 		while (reader.Read())
 		{
 		    noOfStars=reader.GetInt32 (0);
@@ -106,7 +100,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
 	public void updateStars(int levelNo,int noOfStars)
 	{
-		db.updateFieldstoDatabse("'LevelTable'",new string[]{"Stars="+noOfStars},"LevelNo="+levelNo);
+		db.executeWithValues("UPDATE 'LevelTable' SET Stars=@p0 WHERE LevelNo=@p1", noOfStars, levelNo);
 	}
 
 	//Patience Of Customer
@@ -114,7 +108,7 @@ public class FlowerShopDBMS : MonoBehaviour
 	//Id Of the products Required for a customer
 	public void fetchOrderDetails ()
 	{
-        System.Data.IDataReader reader = db.fetchFromDatabase("'OrderManagementTable'",new string[] {"PatienceTime","NoOfProducts","Product1","Product2","Product3" }, "LevelNo=" + currentPlayingLevel);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT PatienceTime,NoOfProducts,Product1,Product2,Product3 FROM 'OrderManagementTable' WHERE LevelNo=@p0", currentPlayingLevel);
 		while (reader.Read ()) {
 			customerPatienceTime.Add (reader.GetInt32 (0));
 			customerNoOfProducts.Add (reader.GetInt32 (1));
@@ -144,7 +138,7 @@ public class FlowerShopDBMS : MonoBehaviour
     {
         int x=0;
         // Returns 0 when no row matches.
-        System.Data.IDataReader reader = db.fetchFromDatabase("'"+escapeValue(tableName)+"'", new string[] { reqColumnName }, matchinngColumnName+"='"+escapeValue(id)+"'");
+        System.Data.IDataReader reader = db.executeWithValues("SELECT " + reqColumnName + " FROM '" + tableName + "' WHERE " + matchinngColumnName + "=@p0", id);
         while (reader.Read())
         {
             x = reader.GetInt32(0);
@@ -155,13 +149,13 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void setUpdateStatusOfItem(string tableName, string reqColumnName, string matchinngColumnName,string matchingId, int newState)
     {
-        db.updateFieldstoDatabse("'" + escapeValue(tableName) + "'",new string[] {reqColumnName+"="+newState},matchinngColumnName+"='"+escapeValue(matchingId)+"'");
+        db.executeWithValues("UPDATE '" + tableName + "' SET " + reqColumnName + "=@p0 WHERE " + matchinngColumnName + "=@p1", newState, matchingId);
     }
 
     public void fetchShopUpdateDetails()
     {
         // Only updates already unlocked by main level and with State below 3 are listed.
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'ShopUpdate'", new string[] { "Name","State","Unlock"}, "Unlock<=" + mainLevel,"State<"+3);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Name,State,Unlock FROM 'ShopUpdate' WHERE Unlock<=@p0 AND State<3", mainLevel);
         while (reader.Read())
         {
             FlowerShopGameManager.instance.updateNames.Add(reader.GetString(0));
@@ -174,7 +168,7 @@ public class FlowerShopDBMS : MonoBehaviour
     {
         // Both values stay 0 when no matching row exists.
         int[] values =new int[2];
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'ItemDetails'", new string[] { "Coins", "Gems" }, "ItemName='"+escapeValue(name)+"'","Status="+state);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Coins,Gems FROM 'ItemDetails' WHERE ItemName=@p0 AND Status=@p1", name, state);
         while (reader.Read())
         {
            values[0]= reader.GetInt32(0);
@@ -186,7 +180,7 @@ public class FlowerShopDBMS : MonoBehaviour
 
     public void setUpdateStatusOfAnimal(string tableName, string reqColumnName, string matchinngColumnName1,string matchingId1, string matchinngColumnName2, int matchingId2, int newState)
     {
-        db.update2FieldstoDatabse("'" + escapeValue(tableName) + "'", new string[] { reqColumnName + "=" + newState }, matchinngColumnName1 + "='" + escapeValue(matchingId1) + "'",matchinngColumnName2+"="+matchingId2);
+        db.executeWithValues("UPDATE '" + tableName + "' SET " + reqColumnName + "=@p0 WHERE " + matchinngColumnName1 + "=@p1 AND " + matchinngColumnName2 + "=@p2", newState, matchingId1, matchingId2);
     }
 
     /// <summary>

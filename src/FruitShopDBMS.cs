@@ -42,11 +42,6 @@ public class FruitShopDBMS : MonoBehaviour
         setPrice();
     }
 
-    string escapeValue(string value)
-    {
-        return value == null ? value : value.Replace("'", "''");
-    }
-
     public void fetchCurrentValues()
     {
         System.Data.IDataReader reader = db.fetchFromDatabase("'CurrentTable'", new string[] { "MainLevel", "CurrentLevel" }, null);
@@ -60,17 +55,17 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void updateMainTable(int value)
     {
-        db.updateFieldstoDatabse("'CurrentTable'", new string[] { "MainLevel=" + value }, "MainLevel=" + mainLevel);
+        db.executeWithValues("UPDATE 'CurrentTable' SET MainLevel=@p0 WHERE MainLevel=@p1", value, mainLevel);
     }
 
     public void updateCurrentLevel(int level)
     {
-        db.updateFieldstoDatabse("'CurrentTable'", new string[] { "CurrentLevel=" + level }, "CurrentLevel=" + currentPlayingLevel);
+        db.executeWithValues("UPDATE 'CurrentTable' SET CurrentLevel=@p0 WHERE CurrentLevel=@p1", level, currentPlayingLevel);
     }
 
     public void fetchTreeDetails()
     {
-        System.Data.IDataReader reader = db.fetchFromDatabase("'Trees'", new string[] { "TreeName", "Id", "Status", "TargetDate" }, "Unlock=" + 1);
+        System.Data.IDataReader reader = db.fetchFromDatabase("'Trees'", new string[] { "TreeName", "Id", "Status", "TargetDate" }, "Unlock=1");
         while (reader.Read())
         {
             fruitCtrl.fruitName.Add(reader.GetString(0));
@@ -84,7 +79,7 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void updateAnimalInformation(string fruitName, int fruitId, int fruitStatus, string fruitTargetDate)
     {
-        db.update2FieldstoDatabse("'Trees'", new string[] { "Status=" + fruitStatus, "TargetDate='" + escapeValue(fruitTargetDate) + "'" }, "TreeName='" + escapeValue(fruitName) + "'", "Id=" + fruitId);
+        db.executeWithValues("UPDATE 'Trees' SET Status=@p0,TargetDate=@p1 WHERE TreeName=@p2 AND Id=@p3", fruitStatus, fruitTargetDate, fruitName, fruitId);
     }
 
     public void unlockItems()
@@ -101,7 +96,7 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void fetchingTheLevelDetails()
     {
-        System.Data.IDataReader reader = db.fetchFromDatabase("'LevelTable'", new string[] { "LevelTime", "TargetCoins", "NoOfCus" }, "LevelNo=" + currentPlayingLevel);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT LevelTime,TargetCoins,NoOfCus FROM 'LevelTable' WHERE LevelNo=@p0", currentPlayingLevel);
         while (reader.Read())
         {
             levelTime = reader.GetInt32(0);
@@ -117,7 +112,7 @@ public class FruitShopDBMS : MonoBehaviour
     public int getLevelCurrentStar(int levelNo)
     {
         int noOfStars = 0;
-        System.Data.IDataReader reader = db.fetchFromDatabase("'LevelTable'", new string[] { "Stars" }, "LevelNo=" + levelNo);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Stars FROM 'LevelTable' WHERE LevelNo=@p0", levelNo);
         while (reader.Read())
         {
             noOfStars = reader.GetInt32(0);
@@ -128,12 +123,12 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void updateStars(int levelNo, int noOfStars)
     {
-        db.updateFieldstoDatabse("'LevelTable'", new string[] { "Stars=" + noOfStars }, "LevelNo=" + levelNo);
+        db.executeWithValues("UPDATE 'LevelTable' SET Stars=@p0 WHERE LevelNo=@p1", noOfStars, levelNo);
     }
 
     public void fetchOrderDetails()
     {
-        System.Data.IDataReader reader = db.fetchFromDatabase("'OrderManagementTable'", new string[] { "PatienceTime", "NoOfProducts", "Product1", "Product2", "Product3" }, "LevelNo=" + currentPlayingLevel);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT PatienceTime,NoOfProducts,Product1,Product2,Product3 FROM 'OrderManagementTable' WHERE LevelNo=@p0", currentPlayingLevel);
         while (reader.Read())
         {
             customerPatienceTime.Add(reader.GetInt32(0));
@@ -167,7 +162,7 @@ public class FruitShopDBMS : MonoBehaviour
         for (int i = 0; i < itemNames.Count; i++)
         {
             // Price is looked up per item for its current Status.
-            System.Data.IDataReader reader = db.fetch2FromDatabase("'ItemDetails'", new string[] { "Price" }, "ItemName='" + escapeValue(itemNames[i]) + "'", "Status=" + itemStatus[i]);
+            System.Data.IDataReader reader = db.executeWithValues("SELECT Price FROM 'ItemDetails' WHERE ItemName=@p0 AND Status=@p1", itemNames[i], itemStatus[i]);
             while (reader.Read())
             {
                 fruitPrice.setPrice(itemNames[i], reader.GetInt32(0));
@@ -189,7 +184,7 @@ public class FruitShopDBMS : MonoBehaviour
     {
         int x = 0;
         // Returns 0 when no row matches.
-        System.Data.IDataReader reader = db.fetchFromDatabase("'" + escapeValue(tableName) + "'", new string[] { reqColumnName }, matchinngColumnName + "='" + escapeValue(id) + "'");
+        System.Data.IDataReader reader = db.executeWithValues("SELECT " + reqColumnName + " FROM '" + tableName + "' WHERE " + matchinngColumnName + "=@p0", id);
         while (reader.Read())
         {
             x = reader.GetInt32(0);
@@ -200,13 +195,13 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void setUpdateStatusOfItem(string tableName, string reqColumnName, string matchinngColumnName, string matchingId, int newState)
     {
-        db.updateFieldstoDatabse("'" + escapeValue(tableName) + "'", new string[] { reqColumnName + "=" + newState }, matchinngColumnName + "='" + escapeValue(matchingId) + "'");
+        db.executeWithValues("UPDATE '" + tableName + "' SET " + reqColumnName + "=@p0 WHERE " + matchinngColumnName + "=@p1", newState, matchingId);
     }
 
     public void fetchShopUpdateDetails()
     {
         // Only updates already unlocked by main level and with State below 3 are listed.
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'ShopUpdate'", new string[] { "Name", "State", "Unlock" }, "Unlock<=" + mainLevel, "State<" + 3);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Name,State,Unlock FROM 'ShopUpdate' WHERE Unlock<=@p0 AND State<3", mainLevel);
         while (reader.Read())
         {
             FruitShopGameManager.instance.updateNames.Add(reader.GetString(0));
@@ -219,7 +214,7 @@ public class FruitShopDBMS : MonoBehaviour
     {
         // Both values stay 0 when no matching row exists.
         int[] values = new int[2];
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'ItemDetails'", new string[] { "Coins", "Gems" }, "ItemName='" + escapeValue(name) + "'", "Status=" + state);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Coins,Gems FROM 'ItemDetails' WHERE ItemName=@p0 AND Status=@p1", name, state);
         while (reader.Read())
         {
             values[0] = reader.GetInt32(0);
@@ -231,7 +226,7 @@ public class FruitShopDBMS : MonoBehaviour
 
     public void setUpdateStatusOfAnimal(string tableName, string reqColumnName, string matchinngColumnName1, string matchingId1, string matchinngColumnName2, int matchingId2, int newState)
     {
-        db.update2FieldstoDatabse("'" + escapeValue(tableName) + "'", new string[] { reqColumnName + "=" + newState }, matchinngColumnName1 + "='" + escapeValue(matchingId1) + "'", matchinngColumnName2 + "=" + matchingId2);
+        db.executeWithValues("UPDATE '" + tableName + "' SET " + reqColumnName + "=@p0 WHERE " + matchinngColumnName1 + "=@p1 AND " + matchinngColumnName2 + "=@p2", newState, matchingId1, matchingId2);
     }
 
     /// <summary>
@@ -240,7 +235,7 @@ public class FruitShopDBMS : MonoBehaviour
     public int getCurrentStatusOfPlant(string name, int id)
     {
         int unlock = 0;
-        System.Data.IDataReader reader = db.fetch2FromDatabase("'Trees'", new string[] { "Unlock" }, "TreeName='" + escapeValue(name) + "'", "Id=" + id);
+        System.Data.IDataReader reader = db.executeWithValues("SELECT Unlock FROM 'Trees' WHERE TreeName=@p0 AND Id=@p1", name, id);
         while (reader.Read())
         {
             unlock = reader.GetInt32(0);
