@@ -89,6 +89,8 @@ scene                    the active build index and its top-level objects";
 
     static string Call(GameObject target, string method, string arg)
     {
+        // The credit steps of a purchase: only the store (coinsButtonclick, gemsButtonclick) runs them.
+        if (method == "buyCoins" || method == "buyGems") throw new ArgumentException(method + " is a purchase: it goes through the store");
         foreach (Component c in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));

@@ -8,9 +8,9 @@ using UnityEngine;
 public class CharacterAnimation : MonoBehaviour {
     Vector3 startPosition, startScale;
     public Vector3 targetPosition;
-    void Start () {
-        // The hop waits 0.01 s, so this records the pre-hop position. OnDisable restores it for
-        // the next hop.
+    void Awake () {
+        // Awake comes before the first hop and before anything can hide the object, so this records
+        // the pre-hop position. OnDisable restores it for the next hop.
         startPosition = this.gameObject.transform.localPosition;
         startScale = this.gameObject.transform.localScale;
     }

@@ -32,4 +32,15 @@ public class MenuDecorationTests
         s.Do("wait 0.4");
         Assert.Equal(new Vector3(-250, -200, 0), farmer.transform.localPosition);
     }
+
+    [Fact]
+    public void AfterAReturnFromAShopTheFarmerHopsFromItsPlace()
+    {
+        var s = new Session(0, _ => PlayerPrefs.SetInt("RHome", 1));
+        GameObject farmer = s.Find("Map/Farmer");
+        Assert.Equal(new Vector3(-400, -200, 0), farmer.transform.localPosition);
+        s.Do("tap Canvas/LevelPanel/Back");
+        s.Do("wait 0.6");
+        Assert.Equal(new Vector3(-250, -200, 0), farmer.transform.localPosition);
+    }
 }

@@ -62,6 +62,15 @@ public class MenuTests
     }
 
     [Fact]
+    public void AnOfflineFirstStartCopiesEveryDatabaseFromThePackage()
+    {
+        var s = new Session(0, offline: true);
+        foreach (string db in new[] { "FarmingDB", "AnimalDB", "FruitDB", "FlowerDB", "GrainDB" })
+            Assert.True(Value(s, db, "SELECT count(*) FROM sqlite_master WHERE name='LevelTable'") == 1, db);
+        Assert.Equal(1, Ui(s).db.mainLevel);
+    }
+
+    [Fact]
     public void ComingBackFromAShopReopensItOnce()
     {
         var s = new Session(0, prepare: x => { Prefs(("RHome", 2), ("AnimalShop", 1), ("Welcome", 1)); Sql(x, "AnimalDB", "UPDATE CurrentTable SET MainLevel=3"); });
@@ -183,6 +192,7 @@ public class MenuTests
 
         s = new Session(0);
         Assert.Contains("not paid", s.Do("call UiGamaManager gemsButtonclick 50"));
+        Assert.StartsWith("error:", s.Do("call UiGamaManager buyGems 50"));
         Assert.Equal("0", Text(s, "Canvas/Gems/Text"));
         Assert.False(PlayerPrefs.HasKey("TotalGems"));
     }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityWebRequest, DownloadHandlerBuffer and WWW: file:// and the APK's jar:file://
 // are read directly; http(s) goes to the folder Engine.WebRoot holds for the host (a query string is
-// ignored; Engine.WebBytesPerSecond, when set, paces it), else through HttpClient. Offline, a request fails as Unity's does when no host resolves.
+// ignored; Engine.WebBytesPerSecond, when set, paces it), else through HttpClient. Offline, a request to a web host fails as Unity's does when no host resolves.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -52,7 +52,7 @@ namespace UnityEngine.Networking
 
             internal Fetch(string url)
             {
-                if (Engine.Offline) { error = "Cannot resolve destination host"; task = Task.CompletedTask; }
+                if (Engine.Offline && !url.Contains("file://")) { error = "Cannot resolve destination host"; task = Task.CompletedTask; }
                 else task = Task.Run(() => Read(url));
                 // A coroutine that yields Send() waits on the operation alone.
                 task.ContinueWith(t => { operation.progress = 1f; operation.isDone = true; });
