@@ -414,7 +414,8 @@ public class AnimalCustomerController : MonoBehaviour
     IEnumerator collectCoins(GameObject coins, int scenIndex)
     {
         yield return new WaitForSeconds(0.5f);
-        coins.GetComponent<CoinsCollect>().ClickCoins(scenIndex);
+        // collectAllCoins may have collected and destroyed the coins at the level end meanwhile.
+        if (coins != null) coins.GetComponent<CoinsCollect>().ClickCoins(scenIndex);
     }
 
     public void AssaignEndSeat()

@@ -188,6 +188,7 @@ public class AnimalShopGamemanager : MonoBehaviour
 
 	public void homeButton()
 	{
+        GameSoundController.instance.unpassSounds();
 		// Time.timeScale is restored before leaving, since a paused game would otherwise carry
 		// timeScale 0 into the loading coroutine's WaitForSeconds.
 		Time.timeScale 					= 1;
@@ -203,6 +204,7 @@ public class AnimalShopGamemanager : MonoBehaviour
     
 	public void reload()
 	{
+        GameSoundController.instance.unpassSounds();
 		Time.timeScale 					= 1;
 		saveToDatabase 					();
 		StartCoroutine 					(replayGame ());

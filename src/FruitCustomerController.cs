@@ -369,7 +369,8 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
     {
         // Waits briefly so the coins are seen before they are collected automatically.
         yield return new WaitForSeconds(0.5f);
-        coins.GetComponent<CoinsCollect>().ClickCoins(scenIndex);
+        // collectAllCoins may have collected and destroyed the coins at the level end meanwhile.
+        if (coins != null) coins.GetComponent<CoinsCollect>().ClickCoins(scenIndex);
     }
 
     public void AssaignEndSeat()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -84,6 +85,29 @@ public class AnimalShopTests
         again.Do("tap ShopCanvas/TargetPopUp/Play");
         Assert.True(Gm.isGameStarted);
         Assert.False(again.Find("ShopCanvas/Help/MilkShakeHelp").activeSelf);
+    }
+
+    [Fact]
+    public void InLevelOneTheShopButtonAfterTheFirstCollectStartsTheClockAndServingEveryoneEndsTheLevel()
+    {
+        var s = Open(f => ReadyCow(f, 0));
+        s.Do("tap ShopCanvas/TargetPopUp/Play");
+        s.Do("tap ShopCanvas/Help/ServeHelp/Play");
+        s.Do("tap Farm/Cows/Cow0");
+        s.Do("drag FarmCanvas/CowPopUp/Collector Farm/Cows/Cow0");
+        s.Do("tap FarmCanvas/JumpToShop");
+        Assert.True(s.RunUntil(() => Gm.shopLeveltimeFiller.fillAmount < 1, 2));
+        string served = "";
+        for (int i = 0; i < 3; i++)
+        {
+            AnimalCustomerController customer = Seated(s);
+            Transform milk = s.Find("ShopCanvas/Tables/Place0").transform.Cast<Transform>().First(t => t.gameObject.activeSelf);
+            served += s.Do("drag " + PathOf(milk.gameObject) + " " + PathOf(customer.transform.Find("Plane").gameObject));
+        }
+        // The coins of the last customer are collected with the rest at the level end, once.
+        served += s.Do("wait 1");
+        Assert.True(s.Find("ShopCanvas/LevelComplete").activeSelf);
+        Assert.DoesNotContain("Exception", served);
     }
 
     // ---- 2. feed ----
@@ -371,6 +395,7 @@ public class AnimalShopTests
         Assert.Equal(1, Int(failed, "SELECT MainLevel FROM CurrentTable"));
         failed.Do("tap ShopCanvas/LevelFailed/Home");
         Assert.Equal(0, PlayerPrefs.GetInt("RHome"));
+        Assert.False(AudioListener.pause);
     }
 
     // ---- 8. upgrade offer ----

@@ -236,8 +236,9 @@ public class FruitShopTests
         s.Do("tap ShopCanvas/TargetPopUp/Play");
         Pick(s, "Apple0");
         Assert.True(s.RunUntil(() => s.Find(Seat0) != null, 3));
-        s.Do("drag ShopCanvas/Table/Place0 " + Seat0);
-        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/LevelComplete").activeSelf, 3));
+        // The customer's coins are collected with the rest at the level end, once.
+        Assert.DoesNotContain("Exception", s.Do("drag ShopCanvas/Table/Place0 " + Seat0) + s.Do("wait 1"));
+        Assert.True(s.Find("ShopCanvas/LevelComplete").activeSelf);
         Assert.True(s.Find("ShopCanvas/LevelComplete/Star2").activeSelf);
         Assert.Contains("text=\"12\"", s.Do("show ShopCanvas/LevelCoins"));
         Assert.Equal(112, PlayerPrefs.GetInt("TotalCoins"));

@@ -96,7 +96,8 @@ public static class AnimalScene
         gm.displayCollectText.GetComponent<Text>().text = "Collect!";
         gm.storageErrorPopUp = B.Obj("StorageError", farmCanvas, 0, 300, false);
         gm.farmLevelTimeFiller = B.Add<Image>("TimeFiller", farmCanvas, -500, 380);
-        gm.jumpToShopButton = Click("JumpToShop", farmCanvas, 550, 350, () => gm.switchGameScene());
+        // help1Completed (guarded by AH01) starts level 1 whether the button or its hint is tapped.
+        gm.jumpToShopButton = Click("JumpToShop", farmCanvas, 550, 350, () => { gm.switchGameScene(); unlock.help1Completed(); });
         Click("Hint", gm.jumpToShopButton, 0, -60, () => { gm.switchGameScene(); unlock.help1Completed(); }, false);
 
         // ---- the shop: tables of produce, machines, seats and customers; panels of the level loop ----
