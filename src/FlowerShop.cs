@@ -53,64 +53,64 @@ public class FlowerShop : MonoBehaviour
     }
 
     /// <summary>
-    /// Seats the next customer of the level, if one is still to come and a seat and a pooled customer
-    /// are free. It waits a frame, as a leaving customer calls this while it is being deactivated.
+    /// Seats the next customers of the level on the free seats, while customers are still to come and
+    /// pooled customers are free. It waits a frame, as a leaving customer calls this while it is being
+    /// deactivated.
     /// </summary>
     IEnumerator seatCustomer()
     {
         yield return null;
-        if (levelCustomers <= 0 || !gmmngr.isGameStarted || gmmngr.isGameOver)
+        while (levelCustomers > 0 && gmmngr.isGameStarted && !gmmngr.isGameOver)
         {
-            yield break;
+            int seat = System.Array.IndexOf(noOfSeatsFree, false);
+            int cus = System.Array.IndexOf(noOfCustomerFree, false);
+            if (seat < 0 || cus < 0)
+            {
+                yield break;
+            }
+            // Extra customers start the order rows again from the first one.
+            if (curCustomers >= db.customerPatienceTime.Count)
+            {
+                curCustomers = 0;
+                productId = 0;
+            }
+            FlowerCustomerController customer = customers[cus].GetComponent<FlowerCustomerController>();
+            customer.customerPatienceTime = db.customerPatienceTime[curCustomers];
+            int noOfProducts = db.customerNoOfProducts[curCustomers];
+            GameObject products = customer.singleProduct;
+            if (noOfProducts == 2)
+            {
+                products = customer.twoProduct;
+            }
+            else if (noOfProducts == 3)
+            {
+                products = customer.threeProduct;
+            }
+            products.SetActive(true);
+            for (int i = 0; i < noOfProducts; i++)
+            {
+                string id = db.customerProductsOrderId[productId];
+                productId++;
+                GameObject slot = products.transform.GetChild(i).gameObject;
+                slot.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>(id);
+                slot.tag = id;
+                customer.productsRequiredId.Add(id);
+                customer.requiredProducts.Add(slot);
+            }
+            customer.seatID = seat;
+            customer.customerID = cus;
+            customer.customerSeat = seatPositions[seat];
+            // Seats left of the middle are reached from the left entry, the others from the right.
+            customer.direction = seatPositions[seat].x < 0 ? 1 : -1;
+            customers[cus].transform.SetParent(customerMovingParent.transform, false);
+            customers[cus].transform.localPosition = customer.direction == 1 ? createPositions[0] : createPositions[1];
+            noOfSeatsFree[seat] = true;
+            noOfCustomerFree[cus] = true;
+            levelCustomers--;
+            curCustomers++;
+            totalActiveCustomers.Add(customers[cus]);
+            customers[cus].SetActive(true);
         }
-        int seat = System.Array.IndexOf(noOfSeatsFree, false);
-        int cus = System.Array.IndexOf(noOfCustomerFree, false);
-        if (seat < 0 || cus < 0)
-        {
-            yield break;
-        }
-        // Extra customers start the order rows again from the first one.
-        if (curCustomers >= db.customerPatienceTime.Count)
-        {
-            curCustomers = 0;
-            productId = 0;
-        }
-        FlowerCustomerController customer = customers[cus].GetComponent<FlowerCustomerController>();
-        customer.customerPatienceTime = db.customerPatienceTime[curCustomers];
-        int noOfProducts = db.customerNoOfProducts[curCustomers];
-        GameObject products = customer.singleProduct;
-        if (noOfProducts == 2)
-        {
-            products = customer.twoProduct;
-        }
-        else if (noOfProducts == 3)
-        {
-            products = customer.threeProduct;
-        }
-        products.SetActive(true);
-        for (int i = 0; i < noOfProducts; i++)
-        {
-            string id = db.customerProductsOrderId[productId];
-            productId++;
-            GameObject slot = products.transform.GetChild(i).gameObject;
-            slot.GetComponent<Image>().sprite = AssetBundleManager.bundleManagerInstance.bundle[1].LoadAsset<Sprite>(id);
-            slot.tag = id;
-            customer.productsRequiredId.Add(id);
-            customer.requiredProducts.Add(slot);
-        }
-        customer.seatID = seat;
-        customer.customerID = cus;
-        customer.customerSeat = seatPositions[seat];
-        // Seats left of the middle are reached from the left entry, the others from the right.
-        customer.direction = seatPositions[seat].x < 0 ? 1 : -1;
-        customers[cus].transform.SetParent(customerMovingParent.transform, false);
-        customers[cus].transform.localPosition = customer.direction == 1 ? createPositions[0] : createPositions[1];
-        noOfSeatsFree[seat] = true;
-        noOfCustomerFree[cus] = true;
-        levelCustomers--;
-        curCustomers++;
-        totalActiveCustomers.Add(customers[cus]);
-        customers[cus].SetActive(true);
     }
 
     public int returnCustomerSpeed()

@@ -98,7 +98,8 @@ public class FlowerShopTests
     [Fact]
     public void ThreeCustomersOfferIsUsedThenBoughtForThreeGemsThenDeclined()
     {
-        var s = Open(new[] { "FLH1=1", "ThreeCustomers=1", "TotalGems=3" }, "UPDATE OrderManagementTable SET PatienceTime=1");
+        var s = Open(new[] { "FLH1=1", "ThreeCustomers=1", "TotalGems=3" }, "UPDATE OrderManagementTable SET PatienceTime=1",
+            "UPDATE OrderManagementTable SET PatienceTime=2 WHERE rowid=(SELECT min(rowid)+2 FROM OrderManagementTable)");
         s.Do("tap Popups/TargetPopUp/Play");
         Assert.True(s.RunUntil(() => Gm.cus3AddPanel.activeSelf, 4));
         Assert.Equal("You have: 1", Gm.threeCustomerCount.text);
@@ -107,6 +108,8 @@ public class FlowerShopTests
         s.Do("tap Popups/Add3Customers/Box/Use");
         Assert.False(Gm.cus3AddPanel.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("ThreeCustomers"));
+        // The earlier two have left: the three come together, before any of them runs out of patience.
+        Assert.True(s.RunUntil(() => Array.FindAll(FlowerShop.instance.customers, c => c.activeSelf && !c.GetComponent<FlowerCustomerController>().goingOutShop).Length == 3, 1));
         Assert.True(s.RunUntil(() => Gm.cus3AddPanel.activeSelf, 5));
         Assert.Equal(6, Gm.noOfCustomerMissed);
 

@@ -63,6 +63,19 @@ public class GrainShopTests
     }
 
     [Fact]
+    public void TheFirstPlayOfLevelThreeShowsTheSunflowerHelpWhoseCloseStartsTheLevel()
+    {
+        var s = Open(0, 0, "UPDATE CurrentTable SET MainLevel=3, CurrentLevel=3");
+        s.Do("tap ShopCanvas/TargetPopUp/Play");
+        Assert.True(Active(s, "ShopCanvas/SunflowerHelp"));
+        Assert.False(Gm.isGameStarted);
+        s.Do("tap ShopCanvas/SunflowerHelp/Close");
+        Assert.False(Active(s, "ShopCanvas/SunflowerHelp"));
+        Assert.True(Gm.isGameStarted);
+        Assert.True(s.RunUntil(() => s.Find("ShopCanvas/Seated/Customer0") != null, 5));
+    }
+
+    [Fact]
     public void TappingALockedSlotShowsItsPriceAndConfirmPaysAndUnlocks()
     {
         var s = Open(150, 1);

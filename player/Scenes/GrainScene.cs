@@ -143,8 +143,13 @@ public static class GrainScene
         gm.gemsErrorPopup = Panel("GemsErrorPopup", shopCanvas);
         gm.coinsErrorPopup = Panel("CoinsErrorPopup", shopCanvas);
 
-        grainUnlock.wheatHelp = Panel("WheatHelp", shopCanvas);
-        Button("Close", grainUnlock.wheatHelp, grainUnlock.closeHelpWindow);
+        // The helps of levels 1, 3, 5, 7 and 10, each closed by its Close button.
+        GameObject Help(string name) { GameObject help = Panel(name, shopCanvas); Button("Close", help, grainUnlock.closeHelpWindow); return help; }
+        grainUnlock.wheatHelp = Help("WheatHelp");
+        grainUnlock.sunflowerHelp = Help("SunflowerHelp");
+        grainUnlock.sauceHelp = Help("SauceHelp");
+        grainUnlock.coffeeHelp = Help("CoffeeHelp");
+        grainUnlock.popcornHelp = Help("PopcornHelp");
         grainUnlock.helpIcons = new[] { global::Build.Obj("ShopHelpIcon", shopCanvas, active: false), global::Build.Obj("FarmHelpIcon", gm.jumpToFarmButton, active: false) };
 
         gm.table = global::Build.Obj("Table", shopCanvas);
