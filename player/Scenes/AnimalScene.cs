@@ -97,8 +97,9 @@ public static class AnimalScene
         gm.storageErrorPopUp = B.Obj("StorageError", farmCanvas, 0, 300, false);
         gm.farmLevelTimeFiller = B.Add<Image>("TimeFiller", farmCanvas, -500, 380);
         // help1Completed (guarded by AH01) starts level 1 whether the button or its hint is tapped.
-        gm.jumpToShopButton = Click("JumpToShop", farmCanvas, 550, 350, () => { gm.switchGameScene(); unlock.help1Completed(); });
-        Click("Hint", gm.jumpToShopButton, 0, -60, () => { gm.switchGameScene(); unlock.help1Completed(); }, false);
+        UnityAction toShop = () => { gm.switchGameScene(); unlock.help1Completed(); };
+        gm.jumpToShopButton = Click("JumpToShop", farmCanvas, 550, 350, toShop);
+        Click("Hint", gm.jumpToShopButton, 0, -60, toShop, false);
 
         // ---- the shop: tables of produce, machines, seats and customers; panels of the level loop ----
         GameObject shopCanvas = B.Obj("ShopCanvas", null, 0, 2000);
