@@ -109,17 +109,17 @@ public class ConnectDBTest : MonoBehaviour {
 	{
 		string  Query = null;
 		if (arryofFields.Length == 0 && (string.IsNullOrEmpty (field_condition))) {
-			Query = "SELECT * FROM" + tablename;
+			Query = "SELECT * FROM " + tablename;
 		} else if (arryofFields.Length == 0 || (string.IsNullOrEmpty (field_condition))) {
 			if (arryofFields.Length == 0) {
-				Query = "SELECT * FROM" + tablename + "WHERE " + field_condition;
+				Query = "SELECT * FROM " + tablename + " WHERE " + field_condition;
 			} else {
 				string fields = string.Join(",", arryofFields);
-				Query = "SELECT " + fields +" FROM" + tablename;
+				Query = "SELECT " + fields +" FROM " + tablename;
 			}
 		} else {
 			string fields = string.Join(",", arryofFields);
-			Query = "SELECT " + fields +" FROM" + tablename+ "WHERE " + field_condition;
+			Query = "SELECT " + fields +" FROM " + tablename+ " WHERE " + field_condition;
 		}
 		dbcmd.CommandText = Query;
 		return dbcmd.ExecuteReader();
@@ -133,7 +133,7 @@ public class ConnectDBTest : MonoBehaviour {
 		string  Query = null;
 
 		string fields = string.Join(",", arryofFields);
-		Query = "SELECT " + fields +" FROM" + tablename+ "WHERE " + field_condition1 +" AND " + field_condition2;
+		Query = "SELECT " + fields +" FROM " + tablename+ " WHERE " + field_condition1 +" AND " + field_condition2;
 		dbcmd.CommandText = Query;
 		return dbcmd.ExecuteReader();
 	}
@@ -149,7 +149,7 @@ public class ConnectDBTest : MonoBehaviour {
 		try
 		{
 			compiledfields = string.Join(",", arryofEntries);
-			Query = "INSERT INTO" + tablename + "VALUES (" + compiledfields + ")";
+			Query = "INSERT INTO " + tablename + " VALUES (" + compiledfields + ")";
 			dbcmd.CommandText = Query;
 			IDbDataParameter Dataparameter = dbcmd.CreateParameter();
 			Dataparameter.DbType = DbType.AnsiString;
@@ -177,7 +177,7 @@ public class ConnectDBTest : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 
-			Query = "UPDATE"+tablename+" SET "+compiledfields;
+			Query = "UPDATE "+tablename+" SET "+compiledfields;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -204,7 +204,7 @@ public class ConnectDBTest : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields+" WHERE "+field_condition;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -230,7 +230,7 @@ public class ConnectDBTest : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields+" WHERE "+field_condition +" AND " +field_condition2;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition +" AND " +field_condition2;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -253,7 +253,7 @@ public class ConnectDBTest : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition;
 			
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -281,6 +281,7 @@ public class ConnectDBTest : MonoBehaviour {
 
 		}catch(Exception E)
 		{
+			result = false;
 			Debug.Log("Failure...!"+E);
 		}
 		return result;

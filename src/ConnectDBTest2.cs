@@ -96,17 +96,17 @@ public class ConnectDBTest2 : MonoBehaviour {
 	{
 		string  Query = null;
 		if (arryofFields.Length == 0 && (string.IsNullOrEmpty (field_condition))) {
-			Query = "SELECT * FROM" + tablename;
+			Query = "SELECT * FROM " + tablename;
 		} else if (arryofFields.Length == 0 || (string.IsNullOrEmpty (field_condition))) {
 			if (arryofFields.Length == 0) {
-				Query = "SELECT * FROM" + tablename + "WHERE " + field_condition;
+				Query = "SELECT * FROM " + tablename + " WHERE " + field_condition;
 			} else {
 				string fields = string.Join(",", arryofFields);
-				Query = "SELECT " + fields +" FROM" + tablename;
+				Query = "SELECT " + fields +" FROM " + tablename;
 			}
 		} else {
 			string fields = string.Join(",", arryofFields);
-			Query = "SELECT " + fields +" FROM" + tablename+ "WHERE " + field_condition;
+			Query = "SELECT " + fields +" FROM " + tablename+ " WHERE " + field_condition;
 		}
 		dbcmd.CommandText = Query;
 		return dbcmd.ExecuteReader();
@@ -120,7 +120,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		string  Query = null;
 
 		string fields = string.Join(",", arryofFields);
-		Query = "SELECT " + fields +" FROM" + tablename+ "WHERE " + field_condition1 +" AND " + field_condition2;
+		Query = "SELECT " + fields +" FROM " + tablename+ " WHERE " + field_condition1 +" AND " + field_condition2;
 		dbcmd.CommandText = Query;
 		return dbcmd.ExecuteReader();
 	}
@@ -136,7 +136,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		try
 		{
 			compiledfields = string.Join(",", arryofEntries);
-			Query = "INSERT INTO" + tablename + "VALUES (" + compiledfields + ")";
+			Query = "INSERT INTO " + tablename + " VALUES (" + compiledfields + ")";
 			dbcmd.CommandText = Query;
 			IDbDataParameter Dataparameter = dbcmd.CreateParameter();
 			Dataparameter.DbType = DbType.AnsiString;
@@ -163,7 +163,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 
-			Query = "UPDATE"+tablename+" SET "+compiledfields;
+			Query = "UPDATE "+tablename+" SET "+compiledfields;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -190,7 +190,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields+" WHERE "+field_condition;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -216,7 +216,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields+" WHERE "+field_condition +" AND " +field_condition2;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition +" AND " +field_condition2;
 
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -239,7 +239,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 		{
 			compiledfields = string.Join(",", arryofFields);
 			
-			Query = "UPDATE"+tablename+" SET "+compiledfields;
+			Query = "UPDATE "+tablename+" SET "+compiledfields+" WHERE "+field_condition;
 			
 			dbcmd.CommandText = Query;
 			dbcmd.ExecuteNonQuery();
@@ -267,6 +267,7 @@ public class ConnectDBTest2 : MonoBehaviour {
 
 		}catch(Exception E)
 		{
+			result = false;
 			Debug.Log("Failure...!"+E);
 		}
 		return result;

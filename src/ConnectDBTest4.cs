@@ -96,20 +96,20 @@ public class ConnectDBTest4 : MonoBehaviour {
 		// clause.
 		if (arryofFields.Length == 0 && string.IsNullOrEmpty (field_condition)) {
 			//Select *From ~ type query
-			query = "SELECT " + ("*") + " FROM" + tablename;
+			query = "SELECT " + ("*") + " FROM " + tablename;
 		} else if (arryofFields.Length == 0 || string.IsNullOrEmpty (field_condition)) {
 			//for executing queries like "SELECT * FROM table WHERE field = value"
 			if (arryofFields.Length == 0) {
-				query = "SELECT " + ("*") + " FROM" + tablename + "WHERE " + field_condition;
+				query = "SELECT " + ("*") + " FROM " + tablename + " WHERE " + field_condition;
 			} else {
 				//for executing queries like "SELECT column1"," FROM table1" type queries                            
 				string names = string.Join (",", arryofFields);
-				query = "SELECT " + names + " FROM" + tablename;
+				query = "SELECT " + names + " FROM " + tablename;
 			} 
 		} else {
 			//execute queries like "SELECT column1" + ", column2" + ", column3" + " FROM table1" + " WHERE column4 = 1"             
 			string names = string.Join (",", arryofFields);
-			query = "SELECT " + names + " FROM" + tablename + "WHERE " + field_condition; 
+			query = "SELECT " + names + " FROM " + tablename + " WHERE " + field_condition; 
 		}            
 		dbcmd.CommandText = query;
 		// The caller owns the reader and must Close it before issuing the next query on the shared
@@ -122,7 +122,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		string query = null;
 		//execute queries like "SELECT column1" + ", column2" + ", column3" + " FROM table1" + " WHERE column4 = 1"             
 		string names = string.Join(",",arryofFields);
-		query = "SELECT " + names + " FROM" + tablename + "WHERE " + field_condition1 + " AND " + field_condition2; 
+		query = "SELECT " + names + " FROM " + tablename + " WHERE " + field_condition1 + " AND " + field_condition2; 
 
 		dbcmd.CommandText = query;
 		IDataReader result = dbcmd.ExecuteReader();
@@ -137,7 +137,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		string fields = null;
 		try{
 			fields = string.Join(",",arryofEntries);
-			query = "INSERT INTO" + tablename + "VALUES (" + fields + ")" ;               
+			query = "INSERT INTO " + tablename + " VALUES (" + fields + ")" ;               
 			dbcmd.CommandText = query;
 			IDbDataParameter noValues = dbcmd.CreateParameter();
 			noValues.DbType=DbType.AnsiString; 
@@ -159,7 +159,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		try{
 			field = string.Join(",",arryofFields);
 			// With no WHERE clause, every row of the table is set.
-			query = "UPDATE" + tablename + " SET " + field;
+			query = "UPDATE " + tablename + " SET " + field;
 			dbcmd.CommandText = query;
 			dbcmd.ExecuteNonQuery();
 		}
@@ -178,7 +178,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		string field = null;
 		try{
 			field = string.Join(",",arryofFields);
-			query = "UPDATE" + tablename + " SET " + field + " WHERE " + field_condition;
+			query = "UPDATE " + tablename + " SET " + field + " WHERE " + field_condition;
 			dbcmd.CommandText = query;
 			dbcmd.ExecuteNonQuery();
 		}
@@ -196,7 +196,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		string field = null;
 		try{
 			field = string.Join(",",arryofFields);
-			query = "UPDATE" + tablename + " SET " + field + " WHERE " + field_condition + " AND " + field_condition2;
+			query = "UPDATE " + tablename + " SET " + field + " WHERE " + field_condition + " AND " + field_condition2;
 			dbcmd.CommandText = query;
 			dbcmd.ExecuteNonQuery();
 		}
@@ -215,8 +215,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		string field = null;
 		try{
 			field = string.Join(",",arryofFields);
-			// The statement has no WHERE clause, so every row of the table is set.
-			query = "UPDATE" + tablename + " SET " + field;
+			query = "UPDATE " + tablename + " SET " + field + " WHERE " + field_condition;
 			dbcmd.CommandText = query;
 			dbcmd.ExecuteNonQuery();
 		}
@@ -237,6 +236,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 			dbcmd.ExecuteNonQuery();                   
 		}            
 		catch(Exception e){                    
+			returned = false;
 			Debug.Log("Failure...!" + e);                
 		}  
 		return returned;

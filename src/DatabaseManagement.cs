@@ -343,6 +343,7 @@ public class DatabaseManagement : MonoBehaviour {
 		int s = PlayerPrefs.GetInt ("TotalCoins");
 		s -= no_Of_Coins;
 		PlayerPrefs.SetInt ("TotalCoins", s);
+		totalCoins = s;
 		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Coins=" + s });
 		Gamemanager.instance.assaignCoinsAndGems ();
 		FarmGameUI.instance.displayTotaCoinsAndGems ();
