@@ -107,18 +107,18 @@ public class AnimalController : MonoBehaviour
         switch (animalId)
         {
             case "Cow":
-                newPosition = getCowPosition(animal, animalSeatId);
                 // In these arrays true means taken, despite the name; the spot being left is
-                // released after the new one has been claimed.
+                // released before the search, so an animal with no other free spot keeps its own.
                 freeCowPasture[animalSeatId] = false; // set the original position to free
+                newPosition = getCowPosition(animal, animalSeatId);
                 break;
             case "Hen":
-                newPosition = getHenPostion(animal, animalSeatId);
                 freehenCoop[animalSeatId] = false;
+                newPosition = getHenPostion(animal, animalSeatId);
                 break;
             case "Sheep":
-                newPosition = getSheepPosition(animal, animalSeatId);
                 freeSheepPasture[animalSeatId] = false;
+                newPosition = getSheepPosition(animal, animalSeatId);
                 break;
         }
         return newPosition;

@@ -614,9 +614,8 @@ public class AnimalShopGamemanager : MonoBehaviour
 			totalStarsGained 			= 2;
 		}
 
-		// This check does not depend on the target check above, so zero misses sets 3 stars even
-		// if the coin target was not reached.
-		if (noOfCustomerMissed == 0) {
+		// Zero misses sets 3 stars only once the coin target above is reached.
+		if (noOfCustomerMissed == 0 && isTargetReached) {
 			isAllCustomerServed 		= true;
 			totalStarsGained 			= 3;
 		}

@@ -570,7 +570,7 @@ public class FlowerShopGameManager : MonoBehaviour
 
         }
         //three stars
-        if (noOfCustomerMissed == 0)
+        if (noOfCustomerMissed == 0 && isTargetReached)
         {
             isAllCustomerServed = true;
             totalStarsGained = 3;

@@ -112,8 +112,8 @@ public class FruitController : MonoBehaviour
     #endregion
     #region "A N I M A L"
     /// <summary>
-    /// Marks the requested seat as taken after the search, so the seat chosen for this animal and
-    /// the one given are both flagged false.
+    /// Frees the animal's seat before the search, so an animal with no other free seat keeps its
+    /// own.
     /// </summary>
     public Vector3 getAnimalPostion(GameObject animal, int animalSeatId, string fruitId)
 	{
@@ -121,16 +121,16 @@ public class FruitController : MonoBehaviour
 		switch (fruitId)
 		{
 			case "Cow":
-				animalPosition=getCowPosition(animal, animalSeatId);
 				freeCowPasture[animalSeatId] = false;
+				animalPosition=getCowPosition(animal, animalSeatId);
 				break;
 			case "Hen":
-				animalPosition=getHenPostion(animal, animalSeatId);
 				freehenCoop[animalSeatId] = false;
+				animalPosition=getHenPostion(animal, animalSeatId);
 				break;
 			case "Sheep":
-				animalPosition = getSheepPosition(animal, animalSeatId);
 				freeSheepPasture[animalSeatId] = false;
+				animalPosition = getSheepPosition(animal, animalSeatId);
 				break;
 		}
         return animalPosition;

@@ -128,6 +128,7 @@ public class FruitCutter : MonoBehaviour, IDropHandler, IPointerClickHandler
     {
         cuttingSprite.sprite = FruitSpriteController.instance.emptySprite;
         isEmpty = true;
+        isReady = false;
         gameObject.GetComponent<Image>().raycastTarget = true;
         cuttingSprite.raycastTarget = false;
     }

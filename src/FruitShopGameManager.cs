@@ -615,9 +615,9 @@ public class FruitShopGameManager : MonoBehaviour
 			isTimeReached = true;
 			totalStarsGained = 2;
 		}
-		// This check runs after the target check, so totalStarsGained is 3 whenever
-		// noOfCustomerMissed is zero.
-		if(noOfCustomerMissed == 0)
+		// This check runs after the target check, so totalStarsGained is 3 when the target is
+		// reached and noOfCustomerMissed is zero.
+		if(noOfCustomerMissed == 0 && isTargetReached)
 		{
 			isAllCustomerServed = true;
 			totalStarsGained = 3;

@@ -594,13 +594,12 @@ public class Gamemanager : MonoBehaviour {
 		if(gainedCoins>=db.levelTarget){
 			isTargetReached=true;
 			isTimeReached = true;
-			// Reaching the target gives 2 stars. No counted misses sets 3, whether or not the
-			// target was met. If neither condition holds, totalStarsGained keeps its earlier
-			// value.
+			// Reaching the target gives 2 stars, and no counted misses as well sets 3. If the
+			// target is not met, totalStarsGained keeps its earlier value.
 			totalStarsGained=2;
 		}
 
-		if(no_Of_CustomerMissed == 0){
+		if(no_Of_CustomerMissed == 0 && isTargetReached){
 			isAllCustomerServed = true;
 			totalStarsGained=3;
 		}

@@ -464,15 +464,14 @@ public class GrainShopGameManager : MonoBehaviour {
 			noOfCustomerMissed++;
 		}
 		// The two-star check must come before the three-star check so that three stars overwrite
-		// two. With noOfCustomerMissed at zero, three stars are given even when the coin target is
-		// not reached.
+		// two. Three stars need the coin target too.
 		if (gainedCoins >= db.levelTarget) {
 			isTargetReached=true;
 			isTimeReached=true;	
 			totalStarsGained = 2;
 		}
 
-		if (noOfCustomerMissed == 0) {
+		if (noOfCustomerMissed == 0 && isTargetReached) {
 			isAllCustomerServed=true;
 			totalStarsGained = 3;
 		}

@@ -166,7 +166,9 @@ public class FruitShopTests
         Assert.True(s.RunUntil(() => Gm.gainedCoins > 0, 2));
         Assert.Equal(12 + 4, Gm.gainedCoins);
         Assert.Contains("text=\"16/25\"", s.Do("show ShopCanvas/Score"));
-        Assert.True(s.Find("ShopCanvas/Table/Cutter").GetComponent<FruitCutter>().isEmpty);
+        FruitCutter cutter = s.Find("ShopCanvas/Table/Cutter").GetComponent<FruitCutter>();
+        Assert.True(cutter.isEmpty);
+        Assert.False(cutter.isReady);
         Assert.True(s.RunUntil(() => Gm.noOfCustomerMissed == 2, 8));
         Assert.Equal(16, Gm.gainedCoins);
     }

@@ -210,6 +210,15 @@ public class GrainShopTests
         Assert.True(Active(s, "LoadingPanel"));
         Time.timeScale = 20;
         Assert.True(s.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 0, 5));
+
+        // Time up below the target with no customer missed: the level fails without stars.
+        var failed = Open(0, 0, "UPDATE LevelTable SET LevelTime=1,NoOfCus=0 WHERE LevelNo=1");
+        failed.Do("tap ShopCanvas/TargetPopUp/Play");
+        Assert.True(failed.RunUntil(() => Active(failed, "ShopCanvas/Add30SecPanel"), 5));
+        failed.Do("tap ShopCanvas/Add30SecPanel/Box/No");
+        Assert.True(Active(failed, "ShopCanvas/LevelFailed"));
+        Assert.Equal(0, Gm.noOfCustomerMissed);
+        Assert.Equal(0, Gm.totalStarsGained);
     }
 
     [Fact]
