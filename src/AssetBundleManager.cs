@@ -95,7 +95,8 @@ public class AssetBundleManager : MonoBehaviour {
                 {
                     if (serverStatus == 0)
                     {
-                        bundle[i] = AssetBundle.LoadFromFile(GetBundlePathForLoadFromFile(bundleName));
+                        // Awake has already loaded the veg pack, and a pack cannot be loaded twice.
+                        bundle[i] = vegBundle != null ? vegBundle : AssetBundle.LoadFromFile(GetBundlePathForLoadFromFile(bundleName));
                     }
                     else
                     {
@@ -237,6 +238,7 @@ public class AssetBundleManager : MonoBehaviour {
             if (InternetStatus())
             {
 
+                www.Dispose();
                 www = UnityWebRequest.GetAssetBundle(URL);
                 // Raw bytes are kept so they can be written to disk and read later with
                 // LoadFromFile.
@@ -276,8 +278,9 @@ public class AssetBundleManager : MonoBehaviour {
                         UiGamaManager.instance.downloadPercent.text = "0%";
                         UiGamaManager.instance.downloadFiller.fillAmount = 0;
                     }
-                    // On error nothing is written and the flag stays 0, so the next open retries.
-                    if (www.isError)
+                    // On a network error or an HTTP error status nothing is written and the flag stays
+                    // 0, so the next open retries.
+                    if (www.isError || www.responseCode >= 400)
                     {
                         Debug.Log(www.error);
                     }
@@ -323,6 +326,11 @@ public class AssetBundleManager : MonoBehaviour {
                 }
             }
 
+        }
+        if (www != null)
+        {
+            www.Dispose();
+            www = null;
         }
     }
     /// <summary>

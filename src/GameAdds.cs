@@ -19,8 +19,8 @@ public class GameAdds : MonoBehaviour
     {
         // instance is set in Start, so it is null during other scripts' Awake.
         instance = this;
-        // The interstitial is created and loaded once at start, and admobInterstitial needs it to
-        // exist.
+        // The interstitial is created and loaded at start, and again after each close, and
+        // admobInterstitial needs it to exist.
         RequestInterstitial();
     }
 
@@ -92,6 +92,7 @@ public class GameAdds : MonoBehaviour
 
         // Puts time scale back to 1 when the ad closes, whatever it was before.
         Time.timeScale = 1;
+        RequestInterstitial();
     }
 
     public void HandleInterstitialLeftApplication(object sender, EventArgs args)

@@ -330,6 +330,7 @@ public class GameSoundController : MonoBehaviour
                     cusAus.clip = femaleAngryClip[UnityEngine.Random.Range(0, femaleAngryClip.Length)];
                     break;
                 case "FM3":
+                    cusAus.clip = femaleHappyClip[UnityEngine.Random.Range(0, femaleHappyClip.Length)];
                     break;
             }
             cusAus.Play();

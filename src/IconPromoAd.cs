@@ -105,7 +105,7 @@ public class IconPromoAd : MonoBehaviour
         using (UnityWebRequest www = UnityWebRequest.Get(URL))
         {
             yield return www.Send();
-            if (www.isError)
+            if (www.isError || www.responseCode >= 400)
             {
 
             }
@@ -122,7 +122,7 @@ if (jsonString.ToString() != null) {
                 for (int i = 0; i < entryCount; i++)
                 {
                     gameNames[i] = data["PackagesURL"][i]["gamename"].ToString();
-                    packageNames[i] = data["PackagesURL"][i]["packagename"].ToString();
+                    packageNames[i] = System.IO.Path.GetFileName(data["PackagesURL"][i]["packagename"].ToString());
 
                 }
                 DownloadAndShowIcon();
@@ -305,6 +305,7 @@ if (jsonString.ToString() != null) {
 
 
 		}
+		if (www != null) www.Dispose();
 
     }
 
@@ -322,6 +323,7 @@ if (jsonString.ToString() != null) {
         {
             AndroidJavaObject jo = launchIntent.Call<AndroidJavaObject>("get", i);
             string name = jo.Get<string>("packageName");
+            jo.Dispose();
             if (name.CompareTo(package) == 0)
             {
                 return true;

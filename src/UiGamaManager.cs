@@ -837,8 +837,10 @@ public class UiGamaManager : MonoBehaviour
     public void PlayVideo(string videoId)
     {
         using (AndroidJavaClass javaClass = new AndroidJavaClass("com.outthinking.NativePlugin"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
         {
-            javaClass.CallStatic("openYoutube", new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"), videoId);
+            javaClass.CallStatic("openYoutube", activity, videoId);
         }
     }
 }

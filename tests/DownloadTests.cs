@@ -72,6 +72,13 @@ public class DownloadTests
         Assert.False(File.Exists(Cached(stopped)));
         Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
 
+        // A server that answers with an error status (here 404): its page is not kept as the pack.
+        var missing = new Session(0, s => { PlayerPrefs.SetInt("GrainShop", 1); Engine.WebRoot = Path.Combine(s.Data, "web"); });
+        missing.Do("tap Map/GrainShop");
+        Assert.True(missing.RunUntil(() => !missing.Find("Canvas/DownloadPanel").activeSelf, 5));
+        Assert.False(File.Exists(Cached(missing)));
+        Assert.Equal(0, PlayerPrefs.GetInt("GrainShopAssets"));
+
         // A pack cached before the version key existed is removed at start and downloaded again.
         var stale = new Session(0, prepare: s =>
         {

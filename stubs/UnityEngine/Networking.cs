@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityWebRequest, DownloadHandlerBuffer and WWW: file:// and the APK's jar:file://
 // are read directly; http(s) goes to the folder Engine.WebRoot holds for the host (a query string is
 // ignored; Engine.WebBytesPerSecond, when set, paces it), else through HttpClient. Offline, a request to a web host fails as Unity's does when no host resolves.
+// As in Unity, an HTTP error status (a file the host's folder lacks answers 404) is no isError: it sets responseCode, error and the body.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -33,8 +34,9 @@ namespace UnityEngine.Networking
         }
         public bool isDone { get { return fetch != null && fetch.Done(this); } }
         public float downloadProgress { get { return fetch == null ? 0f : fetch.progress; } }
-        public bool isError { get { return isDone && fetch.error != null; } }
+        public bool isError { get { return isDone && fetch.error != null && fetch.responseCode < 400; } }
         public string error { get { return isDone ? fetch.error : null; } }
+        public long responseCode { get { return isDone ? fetch.responseCode : -1; } }
         public void Abort() { if (fetch != null) fetch.cancelled = true; }
         public void Dispose() { Abort(); }
 
@@ -46,6 +48,7 @@ namespace UnityEngine.Networking
             internal volatile bool cancelled;
             internal string error;
             internal byte[] bytes;
+            internal long responseCode;
             readonly Task task;
 
             bool handed;
@@ -74,10 +77,23 @@ namespace UnityEngine.Networking
                 try
                 {
                     string file = LocalFile(url);
-                    if (file == null) { bytes = new HttpClient().GetByteArrayAsync(url).Result; progress = 1f; return; }
-                    if (!File.Exists(file)) { error = "HTTP/1.1 404 Not Found"; return; }
+                    if (file == null)
+                    {
+                        HttpResponseMessage response = new HttpClient().GetAsync(url).Result;
+                        responseCode = (long)response.StatusCode;
+                        bytes = response.Content.ReadAsByteArrayAsync().Result;
+                        if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                        progress = 1f; return;
+                    }
+                    bool web = !url.Contains("file://");
+                    if (!File.Exists(file))
+                    {
+                        error = "HTTP/1.1 404 Not Found";
+                        if (web) { responseCode = 404; bytes = System.Text.Encoding.UTF8.GetBytes("Not Found"); }
+                        return;
+                    }
                     // Engine.WebBytesPerSecond paces what a web host serves, as a real connection would.
-                    int rate = url.Contains("file://") ? 0 : Engine.WebBytesPerSecond;
+                    int rate = web ? Engine.WebBytesPerSecond : 0;
                     int chunk = rate > 0 ? Math.Max(1, rate / 50) : 4096;
                     using (FileStream stream = File.OpenRead(file))
                     {
@@ -91,6 +107,7 @@ namespace UnityEngine.Networking
                         }
                         if (cancelled) { error = "Request aborted"; return; }
                         bytes = buffer;
+                        if (web) responseCode = 200;
                         progress = 1f;
                     }
                 }
