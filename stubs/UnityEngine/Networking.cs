@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityWebRequest, DownloadHandlerBuffer and WWW: file:// and the APK's jar:file://
 // are read directly; http(s) goes to the folder Engine.WebRoot holds for the host (a query string is
 // ignored; Engine.WebBytesPerSecond, when set, paces it), else through HttpClient. Offline, a request to a web host fails as Unity's does when no host resolves.
-// As in Unity, an HTTP error status (a file the host's folder lacks answers 404) is no isError: it sets responseCode, error and the body.
+// As in Unity, a file the host's folder lacks answers 404, which is no isError: it sets responseCode, error and the body.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -77,14 +77,7 @@ namespace UnityEngine.Networking
                 try
                 {
                     string file = LocalFile(url);
-                    if (file == null)
-                    {
-                        HttpResponseMessage response = new HttpClient().GetAsync(url).Result;
-                        responseCode = (long)response.StatusCode;
-                        bytes = response.Content.ReadAsByteArrayAsync().Result;
-                        if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
-                        progress = 1f; return;
-                    }
+                    if (file == null) { bytes = new HttpClient().GetByteArrayAsync(url).Result; progress = 1f; return; }
                     bool web = !url.Contains("file://");
                     if (!File.Exists(file))
                     {
