@@ -13,11 +13,11 @@ public class ConnectDBTest : MonoBehaviour {
 
 	GameObject myPrefab;
 	/// <summary>
-	/// These are static, so every instance shares one connection and command. The last instance to
-	/// run Awake decides which database they all use.
+	/// Each instance keeps its own connection and command, so each uses the database its flags
+	/// name.
 	/// </summary>
-	private static IDbConnection dbconn;
-	private static IDbCommand dbcmd;
+	private IDbConnection dbconn;
+	private IDbCommand dbcmd;
 	private static string conn;
 	public string dbName;
 	public bool farmingShop;
@@ -81,6 +81,12 @@ public class ConnectDBTest : MonoBehaviour {
 		// The connection stays open for the component's lifetime. Every helper reuses dbcmd.
 		dbconn.Open ();
 		dbcmd = dbconn.CreateCommand ();
+	}
+
+	void OnDestroy ()
+	{
+		dbcmd.Dispose ();
+		dbconn.Close ();
 	}
 
 	public void setDBName()
@@ -155,6 +161,7 @@ public class ConnectDBTest : MonoBehaviour {
 			Dataparameter.DbType = DbType.AnsiString;
 			dbcmd.Parameters.Add(Dataparameter);
 			dbcmd.ExecuteNonQuery();
+			dbcmd.Parameters.Clear();
 		}catch(Exception E)
 		{
 			result = false;
@@ -309,7 +316,8 @@ public class ConnectDBTest : MonoBehaviour {
 
 	/// <summary>
 	/// Runs a query whose values are bound as parameters @p0, @p1, ... in order, on a command of
-	/// its own. A SELECT returns its reader, which the caller closes; other statements return null.
+	/// its own, disposed once it has run. A SELECT returns its reader, which the caller closes (the
+	/// command's disposal waits for it); other statements return null.
 	/// </summary>
 	public IDataReader executeWithValues(string query, params object[] values)
 	{
@@ -324,9 +332,12 @@ public class ConnectDBTest : MonoBehaviour {
 		}
 		if (query.TrimStart().StartsWith("SELECT"))
 		{
-			return command.ExecuteReader();
+			IDataReader reader = command.ExecuteReader();
+			command.Dispose();
+			return reader;
 		}
 		command.ExecuteNonQuery();
+		command.Dispose();
 		return null;
 	}
 }

@@ -13,11 +13,11 @@ public class ConnectDBTest1 : MonoBehaviour {
 
 	GameObject myPrefab;
 	/// <summary>
-	/// These are static, so every instance shares one connection and command. The last instance to
-	/// run Awake decides which database they all use.
+	/// Each instance keeps its own connection and command, so each uses the database its flags
+	/// name.
 	/// </summary>
-	private static IDbConnection dbconn;
-	private static IDbCommand dbcmd;
+	private IDbConnection dbconn;
+	private IDbCommand dbcmd;
 	private static string conn;
 	public string dbName;
 	public bool farmingShop;
@@ -77,6 +77,12 @@ public class ConnectDBTest1 : MonoBehaviour {
 		// The connection stays open for the component's lifetime. Every helper reuses dbcmd.
 		dbconn.Open ();
 		dbcmd = dbconn.CreateCommand ();
+	}
+
+	void OnDestroy ()
+	{
+		dbcmd.Dispose ();
+		dbconn.Close ();
 	}
 
 	public void setDBName()
@@ -146,6 +152,7 @@ public class ConnectDBTest1 : MonoBehaviour {
 			Dataparameter.DbType = DbType.AnsiString;
 			dbcmd.Parameters.Add(Dataparameter);
 			dbcmd.ExecuteNonQuery();
+			dbcmd.Parameters.Clear();
 		}catch(Exception E)
 		{
 			result = false;

@@ -6,14 +6,14 @@ using System;
 using System.Linq;
 
 /// <summary>
-/// One SQLite connection per app serves queries built from strings. The connection and command are
-/// static, so every instance shares whichever connection Awake opened last.
+/// One SQLite connection per instance serves queries built from strings, so each instance uses the
+/// database its flags name.
 /// </summary>
 public class ConnectDBTest3 : MonoBehaviour {
 
 	private GameObject myPrefab;
-	static IDbConnection dbconn;
-	static IDbCommand dbcmd;
+	IDbConnection dbconn;
+	IDbCommand dbcmd;
 	static string conn;
 	public string dbName;
 	public bool farmingShop=false;
@@ -66,10 +66,16 @@ public class ConnectDBTest3 : MonoBehaviour {
 			conn = "URI=file:" +Application.dataPath + "/" + dbName;
 			dbconn  = new SqliteConnection(conn);
 		}
-		// The connection stays open for the app's life, and every method reuses the single
+		// The connection stays open for the component's life, and every method reuses the single
 		// command, overwriting its CommandText on each call.
 		dbconn.Open ();
 		dbcmd = dbconn.CreateCommand ();
+	}
+
+	void OnDestroy()
+	{
+		dbcmd.Dispose ();
+		dbconn.Close ();
 	}
 
 	public void setDBName()
@@ -143,6 +149,7 @@ public class ConnectDBTest3 : MonoBehaviour {
 			noValues.DbType=DbType.AnsiString; 
 			dbcmd.Parameters.Add(noValues);
 			dbcmd.ExecuteNonQuery();
+			dbcmd.Parameters.Clear();
 		}
 		catch(Exception e){   
 			returned = false;                     
@@ -259,7 +266,8 @@ public class ConnectDBTest3 : MonoBehaviour {
 
 	/// <summary>
 	/// Runs a query whose values are bound as parameters @p0, @p1, ... in order, on a command of
-	/// its own. A SELECT returns its reader, which the caller closes; other statements return null.
+	/// its own, disposed once it has run. A SELECT returns its reader, which the caller closes (the
+	/// command's disposal waits for it); other statements return null.
 	/// </summary>
 	public IDataReader executeWithValues(string query, params object[] values)
 	{
@@ -274,9 +282,12 @@ public class ConnectDBTest3 : MonoBehaviour {
 		}
 		if (query.TrimStart().StartsWith("SELECT"))
 		{
-			return command.ExecuteReader();
+			IDataReader reader = command.ExecuteReader();
+			command.Dispose();
+			return reader;
 		}
 		command.ExecuteNonQuery();
+		command.Dispose();
 		return null;
 	}
 }

@@ -71,6 +71,18 @@ public class MenuTests
     }
 
     [Fact]
+    public void AConnectorWithAnotherFlagInTheSceneLeavesTheGrainConnectorOnGrainDB()
+    {
+        var s = new Session(0);
+        GameObject other = new GameObject("OtherDB");
+        other.SetActive(false);
+        other.AddComponent<ConnectDBTest4>().farmingShop = true;
+        other.SetActive(true);
+        Ui(s).db4.updateCurrentPlayingLevel(7);
+        Assert.Equal(7, Value(s, "GrainDB", "SELECT CurrentLevel FROM CurrentTable"));
+    }
+
+    [Fact]
     public void ComingBackFromAShopReopensItOnce()
     {
         var s = new Session(0, prepare: x => { Prefs(("RHome", 2), ("AnimalShop", 1), ("Welcome", 1)); Sql(x, "AnimalDB", "UPDATE CurrentTable SET MainLevel=3"); });
