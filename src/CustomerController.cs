@@ -212,9 +212,9 @@ public class CustomerController : MonoBehaviour
         customerTimer.value = customerPatienceTime;
     }
 
-    public void addPatienceTime(int given)
+    public void addPatienceTime(int seconds)
     {
-        customerTargetTime = customerTargetTime.AddSeconds(given);
+        customerTargetTime = customerTargetTime.AddSeconds(seconds);
     }
 
     public void gameOverMove()

@@ -340,22 +340,22 @@ public class DatabaseManagement : MonoBehaviour {
 	public void useCoins(int no_Of_Coins) {
 		// Spending starts from the PlayerPrefs value, not from totalCoins, and nothing stops the
 		// balance going below zero.
-		int s = PlayerPrefs.GetInt ("TotalCoins");
-		s -= no_Of_Coins;
-		PlayerPrefs.SetInt ("TotalCoins", s);
-		totalCoins = s;
-		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Coins=" + s });
+		int coins = PlayerPrefs.GetInt ("TotalCoins");
+		coins -= no_Of_Coins;
+		PlayerPrefs.SetInt ("TotalCoins", coins);
+		totalCoins = coins;
+		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Coins=" + coins });
 		Gamemanager.instance.assaignCoinsAndGems ();
 		FarmGameUI.instance.displayTotaCoinsAndGems ();
 	}
 	public void useGems(int no_Of_Gems) {
 		// Spending starts from the PlayerPrefs value, not from totalGems, and nothing stops the
 		// balance going below zero.
-		int s = PlayerPrefs.GetInt ("TotalGems");
-		s -= no_Of_Gems;
-		PlayerPrefs.SetInt ("TotalGems", s);
-		totalGems = s;
-		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Gems=" + s });
+		int gems = PlayerPrefs.GetInt ("TotalGems");
+		gems -= no_Of_Gems;
+		PlayerPrefs.SetInt ("TotalGems", gems);
+		totalGems = gems;
+		db.update1FieldtoDatabse ("\'MainTable\'", new string[]{ "Gems=" + gems });
 		Gamemanager.instance.assaignCoinsAndGems ();
 		FarmGameUI.instance.displayTotaCoinsAndGems ();
 	}

@@ -352,8 +352,7 @@ public class FarmingLand : MonoBehaviour {
             UnlockTable.instance.showEnterShopHelp();
             hideSickelPopUp();
            GameSoundController.instance.playFarmSound(gameObject, 2);
-            bool temp = ProductPlacing.instance.collectCrop(fieldHolding, 2);
-            if (temp)
+            if (ProductPlacing.instance.collectCrop(fieldHolding, 2))
             {
                 gameObject.GetComponent<SpriteRenderer>().sprite = SeedManager.instance.emptyLand;
                 UnlockTable.instance.disabelFarmIcon(1, "Collecting Tomatos Help");
@@ -472,8 +471,7 @@ public class FarmingLand : MonoBehaviour {
     IEnumerator startJumpAnimation(GameObject animator)
     {
         // A random delay of 1 to 5 s, so plots don't all animate in step.
-        float sec = UnityEngine.Random.Range(1f, 5f);
-        yield return new WaitForSeconds(sec);
+        yield return new WaitForSeconds(UnityEngine.Random.Range(1f, 5f));
         animator.GetComponent<Animator>().enabled = true;
     }
 

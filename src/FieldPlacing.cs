@@ -128,9 +128,9 @@ public class FieldPlacing : MonoBehaviour {
     {
         if (checkGems())
         {
-            GameObject targetIncome = Gamemanager.instance.unlockField;
-            db.unlockField(targetIncome.GetComponent<FarmingLand>().fieldId);
-            targetIncome.GetComponent<FarmingLand>().unlockLand();
+            GameObject field = Gamemanager.instance.unlockField;
+            db.unlockField(field.GetComponent<FarmingLand>().fieldId);
+            field.GetComponent<FarmingLand>().unlockLand();
             useGems();
         }
     }
@@ -142,9 +142,7 @@ public class FieldPlacing : MonoBehaviour {
     public bool checkGems()
     {
         bool isCorrect = false;
-        int tempCoins = PlayerPrefs.GetInt("TotalCoins");
-        int tempGems = PlayerPrefs.GetInt("TotalGems");
-        if (tempGems >= field_Unlock_Gems)
+        if (PlayerPrefs.GetInt("TotalGems") >= field_Unlock_Gems)
         {
             isCorrect = true;
         }

@@ -838,9 +838,9 @@ public class Gamemanager : MonoBehaviour {
 				break;
 			case "Mixer":
 				// The ShopUpdate name "Mixer" maps to the Machines row "JMachine".
-				int mixerStair=db.getCurrentStatusOfItem("Machines","Status","MachineName","JMachine");
-				mixerStair++;
-				db.setUpdateStatusOfItem("Machines","Status","MachineName","JMachine",mixerStair);
+				int mixerState=db.getCurrentStatusOfItem("Machines","Status","MachineName","JMachine");
+				mixerState++;
+				db.setUpdateStatusOfItem("Machines","Status","MachineName","JMachine",mixerState);
 				int MixerUpdateState=db.getCurrentStatusOfItem("ShopUpdate","State","Name","Mixer");
 				MixerUpdateState++;
 				db.setUpdateStatusOfItem("ShopUpdate","State","Name","Mixer",MixerUpdateState);
