@@ -99,12 +99,12 @@ public class AnimalController : MonoBehaviour
     /// </summary>
     /// <param name="animal">The given animal to set the position .</param>
     /// <param name="animalSeatId">The actual animal id i.e. its position on the field when its generate.</param>
-    /// <param name="animalId">The animal name for the given animal .</param>
+    /// <param name="animalTag">The animal name for the given animal .</param>
     /// <returns>returns the position for the animal()</returns>
-    public Vector3 getAnimalPostion(GameObject animal, int animalSeatId, string animalId)
+    public Vector3 getAnimalPostion(GameObject animal, int animalSeatId, string animalTag)
     {
         Vector3 newPosition = new Vector3();
-        switch (animalId)
+        switch (animalTag)
         {
             case "Cow":
                 // In these arrays true means taken, despite the name; the spot being left is

@@ -346,9 +346,9 @@ public class AnimalCustomerController : MonoBehaviour
         customerTimer.value = customerPatienceTime;
     }
 
-    public void addPatienceTime(int given)
+    public void addPatienceTime(int seconds)
     {
-        customerTargetTime = customerTargetTime.AddSeconds(given);
+        customerTargetTime = customerTargetTime.AddSeconds(seconds);
     }
 
     /// <summary>
@@ -356,8 +356,7 @@ public class AnimalCustomerController : MonoBehaviour
     /// </summary>
     public float returnFrameChangeValue(float customerPatience)
     {
-        float value = customerPatience / 25;
-        return value;
+        return customerPatience / 25;
 
     }
 

@@ -179,8 +179,8 @@ public class AnimalShopGamemanager : MonoBehaviour
         // enableCustomers, which runs only if showUnlockPanel returns true.
         oneStarTarget   				= db.levelTarget;
 		lvlReqSeconds   				= db.levelTime;
-		bool val       					= anmlUnlock.showUnlockPanel (db.currentPlayingLevel);
-		if (val) 
+		bool makeCustomerActive			= anmlUnlock.showUnlockPanel (db.currentPlayingLevel);
+		if (makeCustomerActive) 
 		{
 			enableCustomers ();
 		}
@@ -401,7 +401,7 @@ public class AnimalShopGamemanager : MonoBehaviour
 	{
 		// currentCoins over targetCoins, so 150 of 300 gives 0.5. It is not clamped, so the fill
 		// can be set above 1 once the target is passed.
-		progressImage.fillAmount 	= (float)currentCoins / targetCoins;
+		progressImage.fillAmount 	= currentCoins / targetCoins;
     }
 
 	public void jumpToShop()
@@ -681,14 +681,14 @@ public class AnimalShopGamemanager : MonoBehaviour
         }
 		totalCoins	        = PlayerPrefs.GetInt("TotalCoins");
 		totalGems	        = PlayerPrefs.GetInt("TotalGems");
-        int[] ary           = new int[2];
+        int[] coinsAndGems  = new int[2];
 
         for (int i = 0; i< updateNames.Count; i++)
         {
-            ary             = db.getUpdatedItemCoinsAndGems(updateNames[i], updateState[i]);
-            reqUpdateCoins  = ary[0];
-            reqUpdateGems   = ary[1];
-			if (ary[0]	    <= totalCoins && ary[1] <= totalGems) 
+            coinsAndGems    = db.getUpdatedItemCoinsAndGems(updateNames[i], updateState[i]);
+            reqUpdateCoins  = coinsAndGems[0];
+            reqUpdateGems   = coinsAndGems[1];
+			if (coinsAndGems[0] <= totalCoins && coinsAndGems[1] <= totalGems) 
 			{
 				print ("1");
 				// The index of each affordable item is added.
@@ -702,18 +702,18 @@ public class AnimalShopGamemanager : MonoBehaviour
             // States are assumed to be below 5. An affordable item with state 5 or more never
             // replaces the default index 0.
             int min = 5;
-            int mMinI = 0;
+            int minIndex = 0;
             for (int i = 0; i < readytoUpdateItems.Count; i++)
             {
                 if (updateState[readytoUpdateItems[i]] < min)
                 {
                     min     = updateState[readytoUpdateItems[i]];
-                    mMinI   = readytoUpdateItems[i];
+                    minIndex = readytoUpdateItems[i];
 					print ("ss"+readytoUpdateItems[i]);
                 }
             }
-            print("Ready Item Name is"+updateNames [mMinI]+ "Is ready to Update");
-            assaignInformation (updateNames [mMinI], updateState [mMinI]);
+            print("Ready Item Name is"+updateNames [minIndex]+ "Is ready to Update");
+            assaignInformation (updateNames [minIndex], updateState [minIndex]);
         }
         else 
         {
@@ -730,11 +730,11 @@ public class AnimalShopGamemanager : MonoBehaviour
 
 	public void assaignInformation(string butonId, int state)
 	{
-		int[] data2 				= db.getUpdatedItemCoinsAndGems (butonId, state);
-		reqCoins.text 				= data2[0].ToString ();
-		reqGems.text 				= data2[1].ToString ();
-		reqUpdateGems 				= data2[1];
-		reqUpdateCoins 				= data2[0];
+		int[] coinsAndGems 			= db.getUpdatedItemCoinsAndGems (butonId, state);
+		reqCoins.text 				= coinsAndGems[0].ToString ();
+		reqGems.text 				= coinsAndGems[1].ToString ();
+		reqUpdateGems 				= coinsAndGems[1];
+		reqUpdateCoins 				= coinsAndGems[0];
 		currentButtonId 			= butonId;
 
         // Only states 0 to 2 have artwork. For state 3 and above, the title and image keep their

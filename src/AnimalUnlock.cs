@@ -224,13 +224,13 @@ public class AnimalUnlock : MonoBehaviour {
     //check whether to show unlock ui or not
     public bool showUnlockPanel(int currentLevel) {
        
-        bool flag = true;
+        bool makeCustomerActive = true;
         switch(currentLevel) {
             case 1:
                 // Level 1 does not set AH1 here; help1Completed sets it once the tutorial ends, so
                 // the help repeats until then.
                 if(getHelpId("AH1") == 0) {
-                    flag = false; print("Fisrst Level");
+                    makeCustomerActive = false; print("Fisrst Level");
                     AnimalShopGamemanager.instance.jumpToFarmButton.SetActive(false);
                     AnimalShopGamemanager.instance.jumpToShopButton.SetActive(false);
                     serveHelp.SetActive(true);
@@ -240,7 +240,7 @@ public class AnimalUnlock : MonoBehaviour {
 
             case 2:
                 if (getHelpId("AH2") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH2");
                     milkShakeHelp.SetActive(true);
                 }
@@ -249,14 +249,14 @@ public class AnimalUnlock : MonoBehaviour {
                 break;
             case 4:
                 if (getHelpId("AH4") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH4");
                     iceCreamHelp.SetActive(true);
                 }
                 break;
             case 5:
                 if(getHelpId("AH5") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH5");
                     setFlavorHelpInformation("Milk Shake",helpstrawberryGlass,helpStrawberryFlavor);
 
@@ -265,14 +265,14 @@ public class AnimalUnlock : MonoBehaviour {
                 break;
             case 6:
                 if (getHelpId("AH6") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH6");
                     eggHelp.SetActive(true);
                 }
                 break;
             case 7:
                 if (getHelpId("AH7") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH7");
                     setFlavorHelpInformation("Milk Shake", helpBlueberryGlass, helpBlueberryFlavor);
                     flavorHelp.SetActive(true);
@@ -284,14 +284,14 @@ public class AnimalUnlock : MonoBehaviour {
                 // Level 9 uses key AH8; changing it would show the sewing help again to players
                 // who already saw it.
                 if (getHelpId("AH8") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH8");
                     sewingHelp.SetActive(true);
                 }
                 break;
             case 10:
                 if (getHelpId("AH10") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH10");
                     setFlavorHelpInformation("Ice Cream", helpChocolateIce, helpChocolateFlavor);
                     flavorHelp.SetActive(true);
@@ -299,20 +299,20 @@ public class AnimalUnlock : MonoBehaviour {
                 break;
             case 11:
                 if (getHelpId("AH11") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH11");
                     fishPondHelp.SetActive(true);
                 }
                 break;
             case 12:
                 if (getHelpId("AH12") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("AH12");
                     fishFryHelp.SetActive(true);
                 }
                 break;
         }
-        return flag;
+        return makeCustomerActive;
     }
 
     //Animal shop level 1 help(Allow to play customers after enabling the shop buttons)
