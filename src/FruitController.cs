@@ -115,10 +115,10 @@ public class FruitController : MonoBehaviour
     /// Frees the animal's seat before the search, so an animal with no other free seat keeps its
     /// own.
     /// </summary>
-    public Vector3 getAnimalPostion(GameObject animal, int animalSeatId, string fruitId)
+    public Vector3 getAnimalPostion(GameObject animal, int animalSeatId, string animalTag)
 	{
 		Vector3 animalPosition = new Vector3();
-		switch (fruitId)
+		switch (animalTag)
 		{
 			case "Cow":
 				freeCowPasture[animalSeatId] = false;
@@ -205,7 +205,7 @@ public class FruitController : MonoBehaviour
         return new Vector3();
     }
     #endregion
-    public void setIdOfTrees(GameObject fruitTree,string fruitName,int fruitId,int fruitStatus,string animalTargetDate)
+    public void setIdOfTrees(GameObject fruitTree,string fruitName,int fruitId,int fruitStatus,string fruitTargetDate)
     {
         fruitTree.GetComponent<Fruit>().fruitName = fruitName;
         fruitTree.GetComponent<Fruit>().fruitId = fruitId;
@@ -214,7 +214,7 @@ public class FruitController : MonoBehaviour
         // must be in the "F" full date/time pattern of the current culture, or ParseExact throws.
         if (fruitStatus > 0)
         {
-            fruitTree.GetComponent<Fruit>().targetPrepareDate = DateTime.ParseExact(animalTargetDate, "F", null);
+            fruitTree.GetComponent<Fruit>().targetPrepareDate = DateTime.ParseExact(fruitTargetDate, "F", null);
         }
     }
     public void showMoreGames()

@@ -308,9 +308,9 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
         customerTimer.maxValue = customerPatienceTime;
         customerTimer.value = customerPatienceTime;
     }
-    public void addPatienceTime(int given)
+    public void addPatienceTime(int seconds)
     {
-        customerTargetTime = customerTargetTime.AddSeconds(given);
+        customerTargetTime = customerTargetTime.AddSeconds(seconds);
     }
     public float returnFrameChangeValue(float customerPatience)
     {
@@ -335,7 +335,7 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
             isOnSeat = false;
             goingOutShop = true;
             // Pays out whatever was already served even when the game ends.
-            createCoins((int)billToPay, seatID);
+            createCoins(billToPay, seatID);
         }
     }
     public void createCoins(int price,int seatId)
@@ -350,13 +350,13 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
             // seat.
             coinsPrfab.GetComponent<CoinsCollect>().coinsPrice = price;
             coinsPrfab.GetComponent<CoinsCollect>().seatId = seatID;
-            GameObject gameObject = Instantiate(coinsPrfab, base.transform.root.transform, false);
-            GameSoundController.instance.playCoinsDropSound(gameObject.GetComponent<AudioSource>());
-            gameObject.transform.localPosition = new Vector3(base.gameObject.transform.localPosition.x, base.gameObject.transform.localPosition.y - 85f, 0f);
-            gameObject.transform.SetParent(gmmngr.coinsParent.transform);
-            gameObject.SetActive(true);
-            fruitShop.activeCoins.Add(gameObject);
-            StartCoroutine(collectCoins(gameObject, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex));
+            GameObject coinClone = Instantiate(coinsPrfab, base.transform.root.transform, false);
+            GameSoundController.instance.playCoinsDropSound(coinClone.GetComponent<AudioSource>());
+            coinClone.transform.localPosition = new Vector3(base.gameObject.transform.localPosition.x, base.gameObject.transform.localPosition.y - 85f, 0f);
+            coinClone.transform.SetParent(gmmngr.coinsParent.transform);
+            coinClone.SetActive(true);
+            fruitShop.activeCoins.Add(coinClone);
+            StartCoroutine(collectCoins(coinClone, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex));
         }
         else
         {
@@ -389,7 +389,7 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
         }
         isOnSeat = false;
         goingOutShop = true;
-        createCoins((int)billToPay, seatID);
+        createCoins(billToPay, seatID);
         fruitShop.checkIsGameCompleted();
     }
 
@@ -506,8 +506,7 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
         customerWishBox.GetComponent<Image>().color = Color.white;
         // Grows the item by 0.4 on each axis; makeDim shrinks currentZoom by the same amount, so
         // each glow must be paired with one dim.
-        Vector3 temp = new Vector3(product.transform.localScale.x+0.4f, product.transform.localScale.y + 0.4f, product.transform.localScale.z + 0.4f);
-        product.transform.localScale = temp;
+        product.transform.localScale = new Vector3(product.transform.localScale.x+0.4f, product.transform.localScale.y + 0.4f, product.transform.localScale.z + 0.4f);
 
     }
     public void makeDim()
@@ -516,8 +515,7 @@ public class FruitCustomerController : MonoBehaviour, IDropHandler, IPointerEnte
         {
             transform.GetComponent<Image>().color = Color.HSVToRGB(0f, 0f, .94f);
             customerWishBox.GetComponent<Image>().color = Color.HSVToRGB(0f, 0f, .94f);
-            Vector3 temp = new Vector3(currentZoom.transform.localScale.x - 0.4f, currentZoom.transform.localScale.y - 0.4f, currentZoom.transform.localScale.z - 0.4f);
-            currentZoom.transform.localScale = temp;
+            currentZoom.transform.localScale = new Vector3(currentZoom.transform.localScale.x - 0.4f, currentZoom.transform.localScale.y - 0.4f, currentZoom.transform.localScale.z - 0.4f);
             currentZoom = null;
         }
     }

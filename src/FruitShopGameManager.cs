@@ -170,8 +170,8 @@ public class FruitShopGameManager : MonoBehaviour
         doDisable(targetPopUpPanel,2f);
 	    oneStarTarget = db.levelTarget;
 	    lvlReqSeconds = db.levelTime;
-        bool isShowUnlock =fruitUnlock.showUnlockPanel(db.currentPlayingLevel);
-	    if(isShowUnlock)
+        bool makeCustomerActive =fruitUnlock.showUnlockPanel(db.currentPlayingLevel);
+	    if(makeCustomerActive)
 	    {
 	        enableCustomers();
 	    }
@@ -361,8 +361,8 @@ public class FruitShopGameManager : MonoBehaviour
 	{
 		// Fill is the fraction of time left; e.g. 45 of 60 seconds gives 0.75. Both bars show the
 		// same value so the shop and farm views agree.
-		shopLeveltimeFiller.fillAmount = (float)currentValue/(float)lvlReqSeconds;
-	    farmLevelTimeFiller.fillAmount = (float)currentValue/(float)lvlReqSeconds;
+		shopLeveltimeFiller.fillAmount = (float)currentValue/lvlReqSeconds;
+	    farmLevelTimeFiller.fillAmount = (float)currentValue/lvlReqSeconds;
 	}
 
 	public int updateCoins()
@@ -406,7 +406,7 @@ public class FruitShopGameManager : MonoBehaviour
 
 	public void fillCoinsprogress(int currentCoins)
 	{
-         fillStarProgrees(oneStarFiller,(float)currentCoins,(float)oneStarTarget);
+         fillStarProgrees(oneStarFiller,currentCoins,oneStarTarget);
 	}
 
 	public void fillStarProgrees(UnityEngine.UI.Image progressImage, float currentCoins, float targetCoins)

@@ -55,13 +55,13 @@ public class FruitUnlock : MonoBehaviour
     //check whether to show a help first or not
     public bool showUnlockPanel(int currentLevel)
     {
-        bool flag = true;
+        bool makeCustomerActive = true;
         switch (currentLevel)
         {
             case 1:
                 if (getHelpId("FH1") == 0)
                 {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FH1");
                     serveHelp.SetActive(true);
                 }
@@ -69,13 +69,13 @@ public class FruitUnlock : MonoBehaviour
             case 2:
                 if (getHelpId("FH2") == 0)
                 {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FH2");
                     cutterHelp.SetActive(true);
                 }
                 break;
         }
-        return flag;
+        return makeCustomerActive;
     }
 
     public void setHelpId(string id)
