@@ -356,7 +356,7 @@ public class FlowerShopGameManager : MonoBehaviour
 
         // Both arguments are floats, so a partial fill is kept. For example, 30 of 120 coins gives
         // 0.25.
-        progressImage.fillAmount = currentCoins / (float)targetCoins;
+        progressImage.fillAmount = currentCoins / targetCoins;
     }
 
     public void jumpToShop()
@@ -640,18 +640,18 @@ public class FlowerShopGameManager : MonoBehaviour
             // min starts at 5, so only states below 5 can be chosen. The strict less-than keeps
             // the first item found when states tie.
             int min = 5;
-            int minState = 0;
+            int minIndex = 0;
             for (int i = 0; i < readytoUpdateItems.Count; i++)
             {
                 if (updateState[readytoUpdateItems[i]] < min)
                 {
                     min = updateState[readytoUpdateItems[i]];
-                    minState = readytoUpdateItems[i];
+                    minIndex = readytoUpdateItems[i];
                     print("ss" + readytoUpdateItems[i]);
                 }
             }
-            print("Ready Item Name is" + updateNames[minState] + "Is ready to Update");
-            assaignInformation(updateNames[minState], updateState[minState]);//changing the information in the update panel
+            print("Ready Item Name is" + updateNames[minIndex] + "Is ready to Update");
+            assaignInformation(updateNames[minIndex], updateState[minIndex]);//changing the information in the update panel
 
         }
         else

@@ -11,11 +11,11 @@ public class FlowerUnlock : MonoBehaviour {
 
     //check whether to show unlock ui or not
     public bool showUnlockPanel(int currentLevel) {
-        bool flag = true;
+        bool makeCustomerActive = true;
         switch(currentLevel) {
             case 1:
                 if (getHelpId("FLH1") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FLH1");
                     flowerHelp.SetActive(true);
                     helpIcon1.SetActive(true);
@@ -23,27 +23,27 @@ public class FlowerUnlock : MonoBehaviour {
                 break;
             case 2:
                 if (getHelpId("FLH2") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FLH2");
                     bokehHelp.SetActive(true);
                 }
                 break;
             case 9:
                 if (getHelpId("FLH9") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FLH9");
                     basketBokehHelp.SetActive(true);
                 }
                 break;
             case 18:
                 if (getHelpId("FLH18") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("FLH18");
                     flowerVaseBokehHelp.SetActive(true);
                 }
                 break;
         }
-        return flag;
+        return makeCustomerActive;
     }
 
     public void setHelpId(string id) {

@@ -97,15 +97,15 @@ public class GrainShopDBMS : MonoBehaviour
 
     public int getCurrentStatusOfPlant(string name,int id)
     {
-        int x = 0;
+        int status = 0;
         // Returns 0 (locked) when no row matches.
         System.Data.IDataReader reader = db.executeWithValues("SELECT Unlock FROM 'Grains' WHERE GrainName=@p0 AND Id=@p1", name, id);
         while (reader.Read())
         {
-            x = reader.GetInt32(0);
+            status = reader.GetInt32(0);
         }
         reader.Close();
-        return x;
+        return status;
     }
 
     public void fetchingTheLevelDetails()
@@ -178,15 +178,15 @@ public class GrainShopDBMS : MonoBehaviour
 
     public int getCurrentStatusOfItem(string tableName,string reqColumnName,string matchinngColumnName,string id)
     {
-        int x=0;
+        int status=0;
         // Returns 0 when no row matches.
         System.Data.IDataReader reader = db.executeWithValues("SELECT " + reqColumnName + " FROM '" + tableName + "' WHERE " + matchinngColumnName + "=@p0", id);
         while (reader.Read())
         {
-            x = reader.GetInt32(0);
+            status = reader.GetInt32(0);
         }
         reader.Close();
-        return x;
+        return status;
     }
 
     public void setUpdateStatusOfItem(string tableName, string reqColumnName, string matchinngColumnName,string matchingId, int newState)

@@ -108,8 +108,8 @@ public class GrainShopGameManager : MonoBehaviour {
 		doDisable (targetPopUpPanel, 2);
 		oneStarTarget=db.levelTarget;
 		lvlReqSeconds=db.levelTime;
-		bool isLucky=grainUnlock.showUnlockPanel(db.currentPlayingLevel);
-		if (isLucky) {
+		bool makeCustomerActive=grainUnlock.showUnlockPanel(db.currentPlayingLevel);
+		if (makeCustomerActive) {
 			enableCustomers ();
 		}
 	}
@@ -271,10 +271,10 @@ public class GrainShopGameManager : MonoBehaviour {
 
 	public int updateCoins(){
 		print ("Gained coins");
-		int val = PlayerPrefs.GetInt("TotalCoins");
-		val+=gainedCoins;
-		PlayerPrefs.SetInt("TotalCoins",val);
-		return val;
+		int totalCoins = PlayerPrefs.GetInt("TotalCoins");
+		totalCoins+=gainedCoins;
+		PlayerPrefs.SetInt("TotalCoins",totalCoins);
+		return totalCoins;
 	}
 
 	public void updateScore(int sc){	
@@ -530,11 +530,11 @@ public class GrainShopGameManager : MonoBehaviour {
             // Among the affordable items, the one with the lowest state below 5 is picked. If none
             // is below 5, indextoReturn stays 0, which points at the first item in updateNames and
             // not necessarily at an affordable one.
-            int maxValue=5;
+            int min=5;
             int indextoReturn=0;
             for(int i=0;i<readytoUpdateItems.Count;++i){
-                if (updateState[readytoUpdateItems[i]] < maxValue) {
-                    maxValue=updateState[readytoUpdateItems[i]];
+                if (updateState[readytoUpdateItems[i]] < min) {
+                    min=updateState[readytoUpdateItems[i]];
                     indextoReturn=readytoUpdateItems[i];
                     print("ss"+readytoUpdateItems[i]);
                 }
@@ -547,9 +547,9 @@ public class GrainShopGameManager : MonoBehaviour {
            
             // When nothing is affordable, a random item is shown anyway, and updateItem later
             // shows the error pop-up for the missing currency.
-            int val=UnityEngine.Random.Range(0,updateNames.Count);
-            print("Ready Item Name is"+updateNames[val]+ "Is ready to Update");
-            assaignInformation(updateNames[val] ,updateState[val]);
+            int random=UnityEngine.Random.Range(0,updateNames.Count);
+            print("Ready Item Name is"+updateNames[random]+ "Is ready to Update");
+            assaignInformation(updateNames[random] ,updateState[random]);
         }
 		updatePanel.SetActive (true);
 		donePanel.SetActive (false);
@@ -557,11 +557,11 @@ public class GrainShopGameManager : MonoBehaviour {
 	}
 
 	public void assaignInformation(string butonId,int state){
-        int []valu=db.getUpdatedItemCoinsAndGems(butonId,state);
-        reqCoins.text=valu[0].ToString();
-        reqGems.text=valu[1].ToString();
-		reqUpdateGems=valu[1];
-		reqUpdateCoins=valu[0];
+        int []coinsAndGems=db.getUpdatedItemCoinsAndGems(butonId,state);
+        reqCoins.text=coinsAndGems[0].ToString();
+        reqGems.text=coinsAndGems[1].ToString();
+		reqUpdateGems=coinsAndGems[1];
+		reqUpdateCoins=coinsAndGems[0];
 
         currentButtonID=butonId;
         // For states of 3 and above, only the prices and currentButtonID are updated, and the
@@ -661,13 +661,13 @@ public class GrainShopGameManager : MonoBehaviour {
             // Currency is deducted before the state increment is written. If a case does not
             // match, the coins are still spent.
             updateCoinsGems();
-            int val = 0;
+            int currentState = 0;
             switch (currentButtonID)
             {
                 case "WSeeds":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val+1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name",currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState+1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name",currentButtonID, currentState);
 
                     // Seed upgrades also unlock a plant slot. returnPlantId picks the first slot
                     // in 0 through 3 whose status is 0, and falls back to slot 0 when none is
@@ -677,80 +677,80 @@ public class GrainShopGameManager : MonoBehaviour {
                     
                     break;
                 case "SSeeds":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     
                     int sunId = returnPlantId(currentButtonID);
                     db.setUpdateStatusOfAnimal("Grains","Unlock","GrainName",currentButtonID,"Id",sunId, 1);
                     break;
                 case "CSeeds":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     
                     int coffeeId = returnPlantId(currentButtonID);
                     db.setUpdateStatusOfAnimal("Grains","Unlock","GrainName",currentButtonID,"Id", coffeeId, 1);
                     break;
                 case "CoSeeds":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     
                     int cornId = returnPlantId(currentButtonID);
                     db.setUpdateStatusOfAnimal("Grains","Unlock","GrainName",currentButtonID,"Id", cornId, 1);
                     break;
                 case "TPlacing":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "BMachine":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "BreadPlate":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "SMachine":
-                     val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                     currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "SOil":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "Sauce":
-                     val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                     currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "CMachine":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
 
 
                     break;
                 case "Coffee":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "PMachine":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
                 case "Popcorn":
-                    val = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
-                    val = val + 1;
-                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, val);
+                    currentState = db.getCurrentStatusOfItem("ShopUpdate", "State", "Name", currentButtonID);
+                    currentState = currentState + 1;
+                    db.setUpdateStatusOfItem("ShopUpdate","State","Name", currentButtonID, currentState);
                     break;
             }
 
@@ -858,11 +858,11 @@ public class GrainShopGameManager : MonoBehaviour {
 
   public int returnPlantId(string name)
     {
-        int temp=0;
+        int status=0;
             for (int i = 0; i <= 3; ++i)
             {
-                temp = db.getCurrentStatusOfPlant(name, i);
-            if (temp == 0)
+                status = db.getCurrentStatusOfPlant(name, i);
+            if (status == 0)
                 {
                 print("Free Plant id is"+ i);
                 return i;

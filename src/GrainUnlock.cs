@@ -15,11 +15,11 @@ public class GrainUnlock : MonoBehaviour {
     //check whether to show unlock ui or not
     public bool showUnlockPanel(int currentLevel) {
 
-        bool flag = true;
+        bool makeCustomerActive = true;
         switch(currentLevel) {
             case 1:
                 if (getHelpId("GH1") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("GH1");
                     wheatHelp.SetActive(true);
                     helpIcons[1].SetActive(true);
@@ -27,34 +27,34 @@ public class GrainUnlock : MonoBehaviour {
                 break;
             case 3:
                 if (getHelpId("GH3") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("GH3");
                     sunflowerHelp.SetActive(true);
                 }
                 break;
             case 5:
                 if (getHelpId("GH5") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("GH5");
                     sauceHelp.SetActive(true);
                 }
                 break;
             case 7:
                 if (getHelpId("GH7") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("GH7");
                     coffeeHelp.SetActive(true);
                 }
                 break;
             case 10:
                 if (getHelpId("GH10") == 0) {
-                    flag = false;
+                    makeCustomerActive = false;
                     setHelpId("GH10");
                     popcornHelp.SetActive(true);
                 }
                 break;
         }
-        return flag;
+        return makeCustomerActive;
     }
 
     public void setHelpId(string id) {
