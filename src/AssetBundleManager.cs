@@ -22,7 +22,7 @@ public class AssetBundleManager : MonoBehaviour {
     public AssetBundle[] bundle;
     private Coroutine download;
     private byte[] by;
-    Coroutine cur;
+    Coroutine currentDownload;
     void Awake()
     {
         // Later copies are destroyed and return before loading, so the veg pack is loaded once.
@@ -120,8 +120,7 @@ public class AssetBundleManager : MonoBehaviour {
     {
         // On Android, dataPath is the APK and "!assets/" points into its StreamingAssets:
         // "vegshop.unity3d" becomes dataPath + "!assets/vegshop.unity3d".
-        string ret = Application.dataPath + "!assets/";
-        return Path.Combine(ret, relativePath);
+        return Path.Combine(Application.dataPath + "!assets/", relativePath);
     }
 
     /// <summary>
@@ -207,15 +206,15 @@ public class AssetBundleManager : MonoBehaviour {
     IEnumerator DownloadAssetBundle(string assetID, int shopNo, string path, string URL,string assetVersion)
     {       
          // Kept so stopDownload can stop the latest download.
-         cur = StartCoroutine(GetAssetBundle(assetID, URL, path, shopNo, assetVersion));
+         currentDownload = StartCoroutine(GetAssetBundle(assetID, URL, path, shopNo, assetVersion));
         yield return 0;
     }
     public void stopDownload()
     {
-        if (cur != null)
+        if (currentDownload != null)
         {
             print("Stopping Download");
-            StopCoroutine(cur);
+            StopCoroutine(currentDownload);
             downloadInterrupt();
             PanelAnimation.instace.assaignDisablePanel(UiGamaManager.instance.downloadPanel);
             PanelAnimation.instace.doDisable();
@@ -229,7 +228,7 @@ public class AssetBundleManager : MonoBehaviour {
     /// </summary>
     IEnumerator GetAssetBundle(string assetID, string URL, string path, int shopNo,string assetVersion)
     {
-        float m_CurrentValue = 0f;
+        float percent = 0f;
         www = new UnityWebRequest();
         if (PlayerPrefs.GetInt(assetID) == 0)
         {
@@ -248,8 +247,8 @@ public class AssetBundleManager : MonoBehaviour {
                 {
                     if (InternetStatus())
                     {
-                        m_CurrentValue = Mathf.Floor(www.downloadProgress * 100);
-                        UiGamaManager.instance.downloadPercent.text = m_CurrentValue + "%";
+                        percent = Mathf.Floor(www.downloadProgress * 100);
+                        UiGamaManager.instance.downloadPercent.text = percent + "%";
                         UiGamaManager.instance.downloadFiller.fillAmount = www.downloadProgress;
                         yield return null;
                     }

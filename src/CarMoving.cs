@@ -24,7 +24,7 @@ public class CarMoving : MonoBehaviour {
     /// Each trip waits 1 to 3 seconds and takes 3 to 8 seconds, so cars don't stay in step.
     /// </summary>
     public void startMoving (float target) {
-        iTween.MoveTo(this.gameObject, iTween.Hash("delay", (float) UnityEngine.Random.Range(1.0f,3.0f), "x", target, "time",(float) UnityEngine.Random.Range(3.0f, 8.0f), "easetype", "Linear", "islocal", true, "onComplete", "movecomplete" ));
+        iTween.MoveTo(this.gameObject, iTween.Hash("delay", UnityEngine.Random.Range(1.0f,3.0f), "x", target, "time",UnityEngine.Random.Range(3.0f, 8.0f), "easetype", "Linear", "islocal", true, "onComplete", "movecomplete" ));
     }
 
     /// <summary>

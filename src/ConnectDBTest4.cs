@@ -120,8 +120,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		dbcmd.CommandText = query;
 		// The caller owns the reader and must Close it before issuing the next query on the shared
 		// command.
-		IDataReader result = dbcmd.ExecuteReader();
-		return result;
+		return dbcmd.ExecuteReader();
 	}
 	//Fetch data from database by using 2 conditions
 	public IDataReader fetch2FromDatabase (string tablename, string[] arryofFields, string field_condition1, string field_condition2){
@@ -131,8 +130,7 @@ public class ConnectDBTest4 : MonoBehaviour {
 		query = "SELECT " + names + " FROM " + tablename + " WHERE " + field_condition1 + " AND " + field_condition2; 
 
 		dbcmd.CommandText = query;
-		IDataReader result = dbcmd.ExecuteReader();
-		return result;
+		return dbcmd.ExecuteReader();
 	}
 
 	//insert new entry into the database
@@ -257,8 +255,8 @@ public class ConnectDBTest4 : MonoBehaviour {
 		while(reader.Read())
 		{                                      
 			// Column 1 of each row is read as a float.
-			float age = reader.GetFloat(1);                
-			print(age + "------");
+			float result = reader.GetFloat(1);                
+			print(result + "------");
 		}                
 		reader.Close();                
 		reader = null;

@@ -194,27 +194,27 @@ public class GameSoundController : MonoBehaviour
     }
 
 
-    public void playFarmSound(GameObject f, int state)
+    public void playFarmSound(GameObject farmLand, int state)
     {
         if (status == 1)
         {
-            // f must carry an AudioSource, which is looked up on every call.
+            // farmLand must carry an AudioSource, which is looked up on every call.
             switch (state)
             {
                 case 0:
-                    f.GetComponent<AudioSource>().clip = farmSelectClip;
+                    farmLand.GetComponent<AudioSource>().clip = farmSelectClip;
                     break;
                 case 1:
-                    f.GetComponent<AudioSource>().clip = seedsPlacingClip;
+                    farmLand.GetComponent<AudioSource>().clip = seedsPlacingClip;
 
                     break;
                 case 2:
-                    f.GetComponent<AudioSource>().clip = cropCuttingClip;
+                    farmLand.GetComponent<AudioSource>().clip = cropCuttingClip;
                     break;
             }
 
 
-            f.GetComponent<AudioSource>().Play();
+            farmLand.GetComponent<AudioSource>().Play();
         }
     }
 

@@ -136,8 +136,7 @@ if (jsonString.ToString() != null) {
 
 
         int currentEpochTime = (int)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1))).TotalSeconds;
-        var url =  "?t=" + currentEpochTime;
-        return url;
+        return "?t=" + currentEpochTime;
     }
 
 
@@ -311,17 +310,17 @@ if (jsonString.ToString() != null) {
 
     private bool checkPackageAppIsPresent(string package)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject pm = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
-        AndroidJavaObject launchIntent = pm.Call<AndroidJavaObject>("getInstalledPackages", 0);
+        AndroidJavaObject installedPackages = pm.Call<AndroidJavaObject>("getInstalledPackages", 0);
 
-        int size = launchIntent.Call<int>("size");
+        int size = installedPackages.Call<int>("size");
 
         for (int i = 0; i < size; ++i)
         {
-            AndroidJavaObject jo = launchIntent.Call<AndroidJavaObject>("get", i);
+            AndroidJavaObject jo = installedPackages.Call<AndroidJavaObject>("get", i);
             string name = jo.Get<string>("packageName");
             jo.Dispose();
             if (name.CompareTo(package) == 0)

@@ -32,16 +32,16 @@ public class ShopSpriteLoader : MonoBehaviour {
                 break;
         }
     }
-    public void setSprite(AssetBundle budelId)
+    public void setSprite(AssetBundle bundle)
     {
         // spriteName must match a sprite asset name in the pack.
         if (!isUi)
         {
-            GetComponent<SpriteRenderer>().sprite = budelId.LoadAsset<Sprite>(spriteName);
+            GetComponent<SpriteRenderer>().sprite = bundle.LoadAsset<Sprite>(spriteName);
         }
         else
         {
-            GetComponent<Image>().sprite = budelId.LoadAsset<Sprite>(spriteName);
+            GetComponent<Image>().sprite = bundle.LoadAsset<Sprite>(spriteName);
         }
 
     }

@@ -142,8 +142,8 @@ public class UiGamaManager : MonoBehaviour
         // Analytics
         string eventName = "LevelClick";
         Dictionary<string, object> eventValues = new Dictionary<string, object>();
-        eventValues.Add("Scene", (int)shopIndex);
-        eventValues.Add("Level", (int)level);
+        eventValues.Add("Scene", shopIndex);
+        eventValues.Add("Level", level);
         Analytics.CustomEvent(eventName, eventValues);
 
         helpCahracter.SetActive(false);
