@@ -69,7 +69,7 @@ public static class Build
                 else if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
                     f.SetValue(mb, Obj(f.Name, holder).AddComponent(t));
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !typeof(Component).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(mb, (UnityEngine.Object)Activator.CreateInstance(t));
+                    f.SetValue(mb, Activator.CreateInstance(t));
             }
         }
     }

@@ -31,7 +31,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            if (source == null) return (T)((Object)Activator.CreateInstance(original.GetType()));
+            if (source == null) return (T)Activator.CreateInstance(original.GetType());
             var map = new Dictionary<object, object>();
             GameObject clone = Cloner.CloneHierarchy(source, map);
             clone.name = source.name + "(Clone)";
